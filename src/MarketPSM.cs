@@ -1,0 +1,6 @@
+/// <summary>
+/// Building type used to pick market quests.
+/// </summary>
+public class MarketPSM : Building
+{
+}

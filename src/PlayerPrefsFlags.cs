@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// These bits combine: 3 means language forced and audio enabled. There is no zero member.
+/// </summary>
+[Flags]
+public enum PlayerPrefsFlags
+{
+    LanguageForced = 1 << 0,
+    AudioEnabled = 1 << 1
+}
