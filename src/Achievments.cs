@@ -25,6 +25,7 @@ public enum AchievementID {
 /// Bit flags, so one value can be both Finished and Shown.
 /// </summary>
 public enum AchFlags {
+	None = 0,
 	Finished = (1 << 0),
 	Shown = (1 << 1),
 }

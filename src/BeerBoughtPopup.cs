@@ -151,28 +151,28 @@ public class BeerBoughtPopup : MonoBehaviour, IDialog
 	/// </summary>
 	public void OnEscapeKeyDown()
 	{
-		ctrl.SetDialog(GameDialogs.Buy);	
+		ctrl.SetDialog((int)GameDialogs.Tavern);	
 	}
 	
 	public void Button_OK(Button source)
 	{
-		ctrl.SetDialog(GameDialogs.Buy);	
+		ctrl.SetDialog((int)GameDialogs.Tavern);	
 	}
 
 	public void Button_Yes(Button source)
 	{
 		// mapCost is initialized with 'beerMan'.
 		TraderManager.Instance.BuyMap(selBeerman.mapCost);
-		ctrl.SetDialog(GameDialogs.Buy);
+		ctrl.SetDialog((int)GameDialogs.Tavern);
 	}
 
 	public void Button_No(Button source)
 	{
-		ctrl.SetDialog(GameDialogs.Buy);
+		ctrl.SetDialog((int)GameDialogs.Tavern);
 	}
 
 	public void Button_Close(Button source)
 	{
-		ctrl.SetDialog(GameDialogs.Buy);
+		ctrl.SetDialog((int)GameDialogs.Tavern);
 	}
 }

@@ -55,7 +55,7 @@ public class BelvilorSoundSystem : MonoBehaviour
 		if (sfx == SFX.None) return;
 		// The SFX value is used directly as an index into preloadedClips, so enum order must match
 		// that array.
-		SoundSystem.Instance.PlayAudioClip(SoundSystem.SoundPlayFlags.Looped | (loop ? SoundSystem.SoundPlayFlags.Repeat : 0), SoundSystem.Instance.preloadedClips[(int)sfx]);
+		SoundSystem.Instance.PlayAudioClip(SoundSystem.SoundPlayFlags.Sfx | (loop ? SoundSystem.SoundPlayFlags.Repeat : 0), SoundSystem.Instance.preloadedClips[(int)sfx]);
 	}
 
 	public void StopSfx(SFX sfx)

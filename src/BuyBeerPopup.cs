@@ -46,7 +46,7 @@ public class BuyBeerPopup : BasePopup
     public override void OnEscapeKeyDown()
     {
         base.OnEscapeKeyDown();
-        ge.SetDialog(GameDialogs.Buy);
+        ge.SetDialog((int)GameDialogs.Tavern);
     }
 
 	/// <summary>
@@ -72,9 +72,9 @@ public class BuyBeerPopup : BasePopup
     {        
         // BuyBeer returns the patron whose reply the result popup shows. The index is passed too
         // so that popup can mark the patron as drunk.
-        ge.GetDialog<BeerBoughtPopup>(GameDialogs.BeerBoughtPopup).selBeerman = TraderManager.Instance.BuyBeer(drink, beerman);
-        ge.GetDialog<BeerBoughtPopup>(GameDialogs.BeerBoughtPopup).selBeermanIndex = beerman;
-        ge.SetDialog(GameDialogs.BeerBoughtPopup);
+        ge.GetDialog<BeerBoughtPopup>((int)GameDialogs.BeerBoughtPopup).selBeerman = TraderManager.Instance.BuyBeer(drink, beerman);
+        ge.GetDialog<BeerBoughtPopup>((int)GameDialogs.BeerBoughtPopup).selBeermanIndex = beerman;
+        ge.SetDialog((int)GameDialogs.BeerBoughtPopup);
     }
 
     public void Button_Beerman1(Button source)
@@ -87,9 +87,9 @@ public class BuyBeerPopup : BasePopup
         // result again.
         if (TraderManager.Instance.IsBeerManDrunk(beerman))
         {
-            ge.GetDialog<BeerBoughtPopup>(GameDialogs.BeerBoughtPopup).selBeerman = TraderManager.Instance.GetBeerman(beerman);
-            ge.GetDialog<BeerBoughtPopup>(GameDialogs.BeerBoughtPopup).selBeermanIndex = beerman;
-            ge.SetDialog(GameDialogs.BeerBoughtPopup);
+            ge.GetDialog<BeerBoughtPopup>((int)GameDialogs.BeerBoughtPopup).selBeerman = TraderManager.Instance.GetBeerman(beerman);
+            ge.GetDialog<BeerBoughtPopup>((int)GameDialogs.BeerBoughtPopup).selBeermanIndex = beerman;
+            ge.SetDialog((int)GameDialogs.BeerBoughtPopup);
         }
     }
 
@@ -101,9 +101,9 @@ public class BuyBeerPopup : BasePopup
 
         if (TraderManager.Instance.IsBeerManDrunk(beerman))
         {
-            ge.GetDialog<BeerBoughtPopup>(GameDialogs.BeerBoughtPopup).selBeerman = TraderManager.Instance.GetBeerman(beerman);
-            ge.GetDialog<BeerBoughtPopup>(GameDialogs.BeerBoughtPopup).selBeermanIndex = beerman;
-            ge.SetDialog(GameDialogs.BeerBoughtPopup);
+            ge.GetDialog<BeerBoughtPopup>((int)GameDialogs.BeerBoughtPopup).selBeerman = TraderManager.Instance.GetBeerman(beerman);
+            ge.GetDialog<BeerBoughtPopup>((int)GameDialogs.BeerBoughtPopup).selBeermanIndex = beerman;
+            ge.SetDialog((int)GameDialogs.BeerBoughtPopup);
         }
     }
 
@@ -114,15 +114,15 @@ public class BuyBeerPopup : BasePopup
         SetPaneActive(1, true);
         if (TraderManager.Instance.IsBeerManDrunk(beerman))
         {
-            ge.GetDialog<BeerBoughtPopup>(GameDialogs.BeerBoughtPopup).selBeerman = TraderManager.Instance.GetBeerman(beerman);
-            ge.GetDialog<BeerBoughtPopup>(GameDialogs.BeerBoughtPopup).selBeermanIndex = beerman;
-            ge.SetDialog(GameDialogs.BeerBoughtPopup);
+            ge.GetDialog<BeerBoughtPopup>((int)GameDialogs.BeerBoughtPopup).selBeerman = TraderManager.Instance.GetBeerman(beerman);
+            ge.GetDialog<BeerBoughtPopup>((int)GameDialogs.BeerBoughtPopup).selBeermanIndex = beerman;
+            ge.SetDialog((int)GameDialogs.BeerBoughtPopup);
         }
     }
 
     public void Button_Credits_Close(Button source)
     {
-        ge.SetDialog(GameDialogs.Buy);
+        ge.SetDialog((int)GameDialogs.Tavern);
     }
     
 	/// <summary>

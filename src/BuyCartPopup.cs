@@ -27,7 +27,7 @@ public class BuyCartPopup : BasePopup
         base.EndShow();
 
         // Money is checked before people. When both are short, the money message is the one shown.
-        if (TraderManager.Instance.CanBuyCarts(1) == BuyCartMessage.NotEnoughMoney)
+        if (TraderManager.Instance.CanBuyCarts(1) == BuyCartMessage.NotEnoughGold)
         {
             text.Text = string.Format(Localization.current["M_BCarQuestionNo"], TraderManager.Instance.CartBuyPrice);
             Buttons[1].SetEnable(false);
@@ -66,7 +66,7 @@ public class BuyCartPopup : BasePopup
 	public override void OnEscapeKeyDown()
 	{
 		base.OnEscapeKeyDown();
-		ge.SetDialog(GameDialogs.Cantor);
+		ge.SetDialog((int)GameDialogs.Cantor);
 	}
 
 	/// <summary>
@@ -102,7 +102,7 @@ public class BuyCartPopup : BasePopup
 	/// <param name="source">Source.</param>
 	public void Button_Credits_Close(Button source)
 	{
-		ge.SetDialog(GameDialogs.Cantor);
+		ge.SetDialog((int)GameDialogs.Cantor);
 	}
 
 	/// <summary>
@@ -112,7 +112,7 @@ public class BuyCartPopup : BasePopup
 	private void BuyCarts(int amount)
 	{
 		TraderManager.Instance.BuyCarts(amount);
-		ge.SetDialog(GameDialogs.Cantor);
+		ge.SetDialog((int)GameDialogs.Cantor);
 	}
 
 }

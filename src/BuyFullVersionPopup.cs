@@ -80,7 +80,7 @@ public class BuyFullVersionPopup : BasePopup
 		// We don't purchase ... come back
 		if (!state)
 		{
-			ge.SetDialog(GameDialogs.Map);
+			ge.SetDialog((int)GameDialogs.Map);
 		}
 	}
 	

@@ -187,7 +187,7 @@ public class Calculator : MonoBehaviour, IDialog
 	/// </summary>
 	public void OnEscapeKeyDown()
 	{
-		ctrl.SetDialog(GameDialogs.Trade);
+		ctrl.SetDialog((int)GameDialogs.Market);
 	}
 
 	/// <summary>
@@ -280,7 +280,7 @@ public class Calculator : MonoBehaviour, IDialog
 				if (buymsg == BuyItemMessage.NotEnoughGoodsInPlace)
 				{
 					ctrl.GetDialog<NoGoodsPopup>(GameDialogs.NoGoodsPopup).Setup(productId, amount);
-					ctrl.SetDialog(GameDialogs.NoGoodsPopup);
+					ctrl.SetDialog((int)GameDialogs.NoGoodsPopup);
 					return;
 				}
 			}
@@ -289,7 +289,7 @@ public class Calculator : MonoBehaviour, IDialog
 				TraderManager.Instance.SellGoods(productId, amount);
 			}
 		}
-		ctrl.SetDialog(GameDialogs.Trade);
+		ctrl.SetDialog((int)GameDialogs.Market);
 	}
 
 	/// <summary>
@@ -298,6 +298,6 @@ public class Calculator : MonoBehaviour, IDialog
 	/// <param name="source">The Button object.</param>
 	public void Button_Back(Button source)
 	{
-		ctrl.SetDialog(GameDialogs.Trade);
+		ctrl.SetDialog((int)GameDialogs.Market);
 	}
 }

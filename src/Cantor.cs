@@ -63,7 +63,7 @@ public class Cantor : MonoBehaviour, IDialog
 		}
 
 		// Do tutorial
-		bool firstTime = ctrl.LastDialog == GameDialogs.Map;
+		bool firstTime = ctrl.LastDialog == (int)GameDialogs.Map;
 		if (firstTime && !TraderManager.Instance.IsTutorialFinished(Tutorials.CantorStart))
 		{
 			HideButtons();
@@ -71,7 +71,7 @@ public class Cantor : MonoBehaviour, IDialog
 			// The tutorial is marked finished before it is shown, so it appears only once.
 			TraderManager.Instance.SetTutorialFinished(Tutorials.CantorStart);
 			ctrl.GetDialog<TutorialPopup>(GameDialogs.TutorialPopup).Setup(3, Tutorials.Cantor);
-			ctrl.SetDialog(GameDialogs.TutorialPopup);
+			ctrl.SetDialog((int)GameDialogs.TutorialPopup);
 			return;
 		}
 	}
@@ -157,7 +157,7 @@ public class Cantor : MonoBehaviour, IDialog
 	/// </summary>
 	public void OnEscapeKeyDown()
 	{
-		ctrl.SetDialog(GameDialogs.Map);
+		ctrl.SetDialog((int)GameDialogs.Map);
 	}
 
 	/// <summary>
@@ -166,7 +166,7 @@ public class Cantor : MonoBehaviour, IDialog
 	/// <param name="source">Source.</param>
 	public void Button_Back(Button source)
 	{
-		ctrl.SetDialog(GameDialogs.Map);
+		ctrl.SetDialog((int)GameDialogs.Map);
 	}
 
 	/// <summary>
@@ -178,7 +178,7 @@ public class Cantor : MonoBehaviour, IDialog
 		// The buttons are hidden before switching so they don't stay visible over the sub-dialog.
 		HideButtons();
 
-		ctrl.SetDialog(GameDialogs.Diamonds);
+		ctrl.SetDialog((int)GameDialogs.SellDiamonds);
 	}
 
 	/// <summary>
@@ -188,7 +188,7 @@ public class Cantor : MonoBehaviour, IDialog
 	public void Button_BuyCart(Button source)
 	{
 		HideButtons();
-		ctrl.SetDialog(GameDialogs.BuyCart);
+		ctrl.SetDialog((int)GameDialogs.BuyCartPopup);
 	}
 
 	/// <summary>
@@ -198,7 +198,7 @@ public class Cantor : MonoBehaviour, IDialog
 	public void Button_SellCart(Button source)
 	{
 		HideButtons();
-		ctrl.SetDialog(GameDialogs.SellCart);
+		ctrl.SetDialog((int)GameDialogs.SellCartPopup);
 	}
 
 	/// <summary>
@@ -209,7 +209,7 @@ public class Cantor : MonoBehaviour, IDialog
 	{
 		HideButtons();
 		ctrl.GetDialog<QuestPopup>(GameDialogs.QuestPopup).SetCaller(currentQuest, GameDialogs.Cantor);
-		ctrl.SetDialog(GameDialogs.QuestPopup);
+		ctrl.SetDialog((int)GameDialogs.QuestPopup);
 	}
 
 	/// <summary>

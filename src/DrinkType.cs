@@ -3,6 +3,7 @@
 /// </summary>
 public enum DrinkType
 {
+    None = -1,
     SmallBeer,
     MiddleBeer,
     BigBeer

@@ -63,7 +63,7 @@ public class FireManPopup : BasePopup
 	public override void OnEscapeKeyDown()
 	{
 		base.OnEscapeKeyDown();
-		ge.SetDialog(GameDialogs.Buy);
+		ge.SetDialog((int)GameDialogs.Tavern);
 	}
 
 	/// <summary>
@@ -72,7 +72,7 @@ public class FireManPopup : BasePopup
 	/// <param name="source">Source.</param>
 	public void Button_OK(Button source)
 	{
-		ge.SetDialog(GameDialogs.Buy);
+		ge.SetDialog((int)GameDialogs.Tavern);
 	}
 
 	/// <summary>
@@ -108,7 +108,7 @@ public class FireManPopup : BasePopup
 	/// <param name="source">Source.</param>
     public void Button_Credits_Close(Button source)
     {
-        ge.SetDialog(GameDialogs.Buy);
+        ge.SetDialog((int)GameDialogs.Tavern);
     }
 	
 	/// <summary>
@@ -118,6 +118,6 @@ public class FireManPopup : BasePopup
     public void SackThenBack(int ppl)
     {
         TraderManager.Instance.SackPeople(ppl);
-        ge.SetDialog(GameDialogs.Buy);
+        ge.SetDialog((int)GameDialogs.Tavern);
     }
 }

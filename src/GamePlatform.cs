@@ -6,6 +6,7 @@ using System;
 [Flags]
 public enum GamePlatform
 {
+    None = 0,
     Standalone = 1,
     PC = 3,
     Mac = 5,

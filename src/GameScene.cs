@@ -43,8 +43,6 @@ public class GameScene : IScene
         // The camera object must be named exactly "Main Camera", or Find returns null and the
         // scene fails to start.
         traderGame = GameObject.Find("Main Camera").GetComponent<TraderGame>();
-        // Start is called here by hand, so the game setup runs again on every entry to this scene.
-        traderGame.Start();
     }
 
     public void OnLeave()

@@ -63,7 +63,7 @@ public class HireManPopup : BasePopup
 	public override void OnEscapeKeyDown()
 	{
 		base.OnEscapeKeyDown();
-		ge.SetDialog(GameDialogs.Buy);
+		ge.SetDialog((int)GameDialogs.Tavern);
 	}
 	
 	/// <summary>
@@ -73,7 +73,7 @@ public class HireManPopup : BasePopup
     public void Button_Hire1(Button source)
     {
         TraderManager.Instance.BuyPeople(1);
-        ge.SetDialog(GameDialogs.Buy);
+        ge.SetDialog((int)GameDialogs.Tavern);
     }
 
 	/// <summary>
@@ -83,7 +83,7 @@ public class HireManPopup : BasePopup
     public void Button_Hire2(Button source)
     {
         TraderManager.Instance.BuyPeople(2);
-        ge.SetDialog(GameDialogs.Buy);
+        ge.SetDialog((int)GameDialogs.Tavern);
     }
 
 	/// <summary>
@@ -93,7 +93,7 @@ public class HireManPopup : BasePopup
     public void Button_Hire5(Button source)
     {
         TraderManager.Instance.BuyPeople(5);
-        ge.SetDialog(GameDialogs.Buy);
+        ge.SetDialog((int)GameDialogs.Tavern);
     }
 
 	/// <summary>
@@ -102,11 +102,11 @@ public class HireManPopup : BasePopup
 	/// <param name="source">Source.</param>
     public void Button_Credits_Close(Button source)
     {
-        ge.SetDialog(GameDialogs.Buy);
+        ge.SetDialog((int)GameDialogs.Tavern);
     }
 
     public void Button_OK(Button source)
     {
-        ge.SetDialog(GameDialogs.Buy);
+        ge.SetDialog((int)GameDialogs.Tavern);
     }
 }

@@ -137,7 +137,7 @@ public class MainButtons : MonoBehaviour, IDialog {
 	}
 
 	public void Button_Credits(Button source) {
-		ctrl.SetDialog((int)MenuDialog.Credits);
+		ctrl.SetDialog((int)MenuDialog.CreditsPopup);
 	}
 
 	public void Button_Load(Button source) {
@@ -149,10 +149,10 @@ public class MainButtons : MonoBehaviour, IDialog {
 	}
 	
 	public void Button_Language(Button source) {
-		if (ctrl.CurrentDialog == (int)MenuDialog.LangSelectPopup)
+		if (ctrl.CurrentDialog == (int)MenuDialog.LanguageSelect)
 			ctrl.SetDialog((int)MenuDialog.MainButtons);
 		else
-			ctrl.SetDialog((int)MenuDialog.LangSelectPopup);
+			ctrl.SetDialog((int)MenuDialog.LanguageSelect);
 	}
 
 	public void Button_Sound(Button source) {

@@ -55,7 +55,7 @@ public class Map : MonoBehaviour, IButton, IDialog {
 	/// Members for each town desription:{ ID, "Type", "Object name", NormalizedPosX, NormalizedPosY, "Name-for-description" }
 	/// </summary>
 	/// <returns>Descriptions.</returns>
-	public string[,] GetTownsDescription(out int townCount) {
+	public static string[,] GetTownsDescription(out int townCount) {
 		// Must match the number of rows returned below; callers get the count here instead of
 		// reading the array length.
 		townCount = 33;
@@ -317,15 +317,15 @@ public class Map : MonoBehaviour, IButton, IDialog {
 		
 		nextShowSmooth = false;
 
-		// The map tutorial is offered only when the map is opened from the loading screen.
-		bool showMapTutorial = traderGameCtrl.LastDialog == (int)TraderGame.Dialog.LoadingScreen;
+		// The map tutorial is offered only when the map is opened from the town.
+		bool showMapTutorial = traderGameCtrl.LastDialog == (int)GameDialogs.Town;
 
 		// Display tutorials.
 		if(showMapTutorial && !TraderManager.Instance.IsTutorialFinished(Tutorials.Map)) {
-			TraderManager.Instance.SetTutorialFinished(Tutorials.MapSFX);
-			TutorialPopup popup = traderGameCtrl.GetDialog<TutorialPopup>((int)TraderGame.Dialog.PopupOK);
+			TraderManager.Instance.SetTutorialFinished(Tutorials.Map);
+			TutorialPopup popup = traderGameCtrl.GetDialog<TutorialPopup>((int)GameDialogs.TutorialPopup);
 			popup.Setup(0, Tutorials.Map);
-			traderGameCtrl.SetDialog(TraderGame.Dialog.PopupOK);
+			traderGameCtrl.SetDialog((int)GameDialogs.TutorialPopup);
 
 			// Buttons stay off while the tutorial popup is shown.
 			SetButtonsState(false);
@@ -443,24 +443,24 @@ public class Map : MonoBehaviour, IButton, IDialog {
 		}
 
 		if(targetTownId == TraderManager.Instance.CurrentPlace.ID) {
-			traderGameCtrl.SetDialog(TraderGame.Dialog.LoadingScreen);
+			traderGameCtrl.SetDialog((int)GameDialogs.Town);
 		}
 		else {
 			DisableButtons();
-			traderGameCtrl.SetDialog(TraderGame.Dialog.ConnectionPopup);
+			traderGameCtrl.SetDialog((int)GameDialogs.TravelPopup);
 		}
 	}
 	
 	public void Button_Back(ButtonBase source) {
 		BelvilorSoundSystem.Instance.PlaySfx(SFX.MapClose, false);
 		// When opened from the intro the map object stays active; in every case it returns to the
-		// loading screen.
-		if(traderGameCtrl.CurrentDialog != (int)TraderGame.Dialog.Intro) {
+		// town.
+		if(traderGameCtrl.CurrentDialog != (int)GameDialogs.None) {
 			ObjectManager.Instance.backgroundMoving = false;
 			this.gameObject.SetActive(false);
 		}
 		
-		traderGameCtrl.SetDialog(TraderGame.Dialog.LoadingScreen);
+		traderGameCtrl.SetDialog((int)GameDialogs.Town);
 	}
 
 	private bool isActive = true;

@@ -25,11 +25,8 @@ public class MenuScene : IScene {
         objectManager = ObjectManager.Instance;
         objectManager.InitButtons();
 
-        // This needs an object named "Main Camera" with a TraderMenu on it. Start is called
-        // explicitly here on each enter.
+        // This needs an object named "Main Camera" with a TraderMenu on it.
         traderMenu = GameObject.Find("Main Camera").GetComponent<TraderMenu>();
-        
-        traderMenu.Start();
     }
 
     public void OnLeave() {

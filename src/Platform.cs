@@ -113,15 +113,15 @@ public class Platform : MonoBehaviour
 
   public void Initialize( System.Action<bool> initComplete )
 	{
-		achievements = new PlatformAchievement[(int)AchievementID.ID_ACH_COUNT];
+		achievements = new PlatformAchievement[(int)AchievementID.Last];
 		
-        for (int i = 0; i < (int)AchievementID.ID_ACH_COUNT; i++)
+        for (int i = 0; i < (int)AchievementID.Last; i++)
 		{
             achievements[i] = new PlatformAchievement((AchievementID)i, gameCenterAchievmentsIds[i]);
 		}
 		
-		leaderboards = new PlatformLeaderboard[(int)LeaderboardID.ID_LB_COUNT];
-		for (int i = 0; i < (int)LeaderboardID.ID_LB_COUNT; i++)
+		leaderboards = new PlatformLeaderboard[(int)LeaderboardID.Last];
+		for (int i = 0; i < (int)LeaderboardID.Last; i++)
 		{
 			leaderboards[i] = new PlatformLeaderboard((LeaderboardID)i, leaderBoardsIds[i]);
 		}
@@ -286,7 +286,7 @@ public class Platform : MonoBehaviour
 	
 	public void ResetAchievements(System.Action<bool> resetComplete)
 	{
-        for (int i = 0; i < (int)AchievementID.ID_ACH_COUNT; i++)
+        for (int i = 0; i < (int)AchievementID.Last; i++)
 		{
             achievements[i] = new PlatformAchievement((AchievementID)i, gameCenterAchievmentsIds[i]);
 		}
@@ -477,16 +477,16 @@ public class Platform : MonoBehaviour
 		switch (Application.systemLanguage) 
 		{	
 		case SystemLanguage.German:
-			return (int)global::Language.German;
+			return (int)GameLang.DE;
 		case SystemLanguage.French:
-			return (int)global::Language.French;
+			return (int)GameLang.FR;
 		case SystemLanguage.Spanish:
-			return (int)global::Language.Spanish;
+			return (int)GameLang.ES;
 		case SystemLanguage.Polish:
-			return (int)global::Language.Polish;
+			return (int)GameLang.PL;
 		default:
 			//default EN
-			return (int)global::Language.English;
+			return (int)GameLang.GB;
 		}
 	}
 	public void ReportScore(LeaderboardID leaderboardID , int score )
@@ -949,7 +949,7 @@ public class Platform : MonoBehaviour
 	#endregion
 
     #region Private structure
-	public static string[] gameCenterAchievmentsIds = new string[(int)AchievementID.ID_ACH_COUNT]
+	public static string[] gameCenterAchievmentsIds = new string[(int)AchievementID.Last]
 	{
 		"ACHIEVEMENT_ID_01",
 		"ACHIEVEMENT_ID_02",
@@ -969,7 +969,7 @@ public class Platform : MonoBehaviour
 		"ACHIEVEMENT_ID_16"
 	};	
 	
-	public static string[] leaderBoardsIds = new string[(int)LeaderboardID.ID_LB_COUNT]
+	public static string[] leaderBoardsIds = new string[(int)LeaderboardID.Last]
 	{
 		"LEADERBOARD_ID_01"
 	};		

@@ -65,7 +65,7 @@ public class SellCartPopup: BasePopup
     {
         base.OnEscapeKeyDown();
 
-        ge.SetDialog( (int)GameDialogs.SellCash );
+        ge.SetDialog( (int)GameDialogs.Cantor );
     }
 
     public void Button_Sell1( Button source )
@@ -85,7 +85,7 @@ public class SellCartPopup: BasePopup
 
     public void Button_Credits_Close( Button source )
     {
-        ge.SetDialog( (int)GameDialogs.SellCash );
+        ge.SetDialog( (int)GameDialogs.Cantor );
     }
 
     /// <summary>
@@ -94,7 +94,7 @@ public class SellCartPopup: BasePopup
     void SellCarts( int amount )
     {
         TraderManager.Instance.SellCarts( amount );
-        ge.SetDialog( (int)GameDialogs.SellCash );
+        ge.SetDialog( (int)GameDialogs.Cantor );
     }
 
 }

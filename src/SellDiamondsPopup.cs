@@ -37,7 +37,7 @@ public class SellDiamondsPopup: BasePopup
     public override void OnEscapeKeyDown()
     {
         base.OnEscapeKeyDown();
-        ge.SetDialog( (int)GameDialogs.SellCash );
+        ge.SetDialog( (int)GameDialogs.Cantor );
     }
 
     public void Button_SellDiamonds( Button source )
@@ -46,11 +46,11 @@ public class SellDiamondsPopup: BasePopup
         // holding.
         BelvilorSoundSystem.Instance.PlaySfx( SFX.Diament );
         TraderManager.Instance.SellDiamonds();
-        ge.SetDialog( (int)GameDialogs.SellCash );
+        ge.SetDialog( (int)GameDialogs.Cantor );
     }
 
 	public void Button_Credits_Close( Button source )
 	{
-	    ge.SetDialog( (int)GameDialogs.SellCash );
+	    ge.SetDialog( (int)GameDialogs.Cantor );
 	}
 }

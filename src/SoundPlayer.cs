@@ -1,6 +1,5 @@
 using UnityEngine;
 
-public delegate void SoundPlayerFinishedEventHandler(SoundPlayer source);
 
 public class SoundPlayer : MonoBehaviour
 {

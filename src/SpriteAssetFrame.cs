@@ -32,6 +32,14 @@ public partial class SpriteAssetFrame {
 		sourceSize.x = float.Parse(width);
 		sourceSize.y = float.Parse(height);
 	}
+	void SetRect(ref Rect rect, string text) {
+        // Expects {"x":0,"y":0,"w":64,"h":32} with no spaces, read the way SetSourceSize reads its text.
+        string x = text.Substring(text.IndexOf('x') + 3, text.IndexOf('y') - text.IndexOf('x') - 5);
+        string y = text.Substring(text.IndexOf('y') + 3, text.IndexOf('w') - text.IndexOf('y') - 5);
+        string width = text.Substring(text.IndexOf('w') + 3, text.IndexOf('h') - text.IndexOf('w') - 5);
+        string height = text.Substring(text.IndexOf('h') + 3, text.IndexOf('}') - text.IndexOf('h') - 3);
+		rect = new Rect(float.Parse(x), float.Parse(y), float.Parse(width), float.Parse(height));
+	}
 
     public void RecalculateUVRect(int textureWidth, int textureHeight)
     {

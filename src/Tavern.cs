@@ -110,12 +110,12 @@ public class Tavern : MonoBehaviour, IDialog
 	
 	public void Button_BuyBeer(Button source) {
 		HideButtons();
-		ctrl.SetDialog((int)GameDialogs.Beer);
+		ctrl.SetDialog((int)GameDialogs.BuyBeerPopup);
 	}
 	
 	public void Button_FireMan(Button source) {
 		HideButtons();
-		ctrl.SetDialog((int)GameDialogs.FireCitizen);
+		ctrl.SetDialog((int)GameDialogs.FireManPopup);
 	}
 	
 	public void Button_Quest(Button source) {
@@ -126,6 +126,6 @@ public class Tavern : MonoBehaviour, IDialog
 	
 	public void Button_HireMan(Button source) {
 		HideButtons();
-		ctrl.SetDialog((int)GameDialogs.HireCitizen);
+		ctrl.SetDialog((int)GameDialogs.HireManPopup);
 	}
 }

@@ -39,7 +39,7 @@ public class TitleAchievementPopup : BasePopup
 		// In the demo the town's first button is hidden before routing to the demo popup.
 		if (Platform.IsDemo) {
 			ge.GetDialog<Town>((int)GameDialogs.Town).buttons[0].gameObject.SetActive(false);
-			ge.SetDialog((int)GameDialogs.DemoPopup);
+			ge.SetDialog((int)GameDialogs.BuyFullVersion);
 		} else {
 			ge.SetDialog((int)GameDialogs.Town);
 		}

@@ -38,21 +38,21 @@ public class Town : MonoBehaviour, IDialog
 		
 		// Coming back from these popups skips the checks, so the same popup is not raised again in
 		// a loop.
-		bool cond = ( ctrl.LastDialog != (int)GameDialogs.Quests && ctrl.LastDialog != (int)GameDialogs.OptionsPopup &&
+		bool cond = ( ctrl.LastDialog != (int)GameDialogs.QuestLogPopup && ctrl.LastDialog != (int)GameDialogs.SaveGamePopup &&
 					  ctrl.LastDialog != (int)GameDialogs.TutorialPopup &&
-					  ctrl.LastDialog != (int)GameDialogs.PlusTooltipPopup );
+					  ctrl.LastDialog != (int)GameDialogs.TitleAchievementPopup );
 		
 		if (cond) {
 			if (TraderManager.Instance.HasPlayerLevelChanged()) {
 				HideButtons();
-				ctrl.SetDialog((int)GameDialogs.PlusTooltipPopup);
+				ctrl.SetDialog((int)GameDialogs.TitleAchievementPopup);
 				return;
 			}
 			
 			if (Platform.IsDemo && TraderManager.Instance.CurrentPlayer.Level > 0) {
 				HideButtons();
 				buttons[0].gameObject.SetActive(false);
-				ctrl.SetDialog((int)GameDialogs.DemoPopup);
+				ctrl.SetDialog((int)GameDialogs.BuyFullVersion);
 				return;
 			}
 			
@@ -219,15 +219,15 @@ public class Town : MonoBehaviour, IDialog
 	}
 
 	public void Button_Search(Button source) {
-		ctrl.SetDialog((int)GameDialogs.SearchPopup);
+		ctrl.SetDialog((int)GameDialogs.SearchMineRuins);
 	}
 
 	public void Button_Options(Button source) {
-		ctrl.SetDialog((int)GameDialogs.OptionsPopup);
+		ctrl.SetDialog((int)GameDialogs.SaveGamePopup);
 	}
 
 	public void Button_QuestLog(Button source) {
-		ctrl.SetDialog((int)GameDialogs.Quests);
+		ctrl.SetDialog((int)GameDialogs.QuestLogPopup);
 	}
 	
 	public void Button_Cantor(Button source) {
@@ -238,7 +238,7 @@ public class Town : MonoBehaviour, IDialog
 		}
 		BelvilorSoundSystem.Instance.PlaySfx(SFX.Skrzyp_1, false);
 		TraderManager.Instance.CurrentPlace.Exchange.OnEnter();
-		ctrl.SetDialog((int)GameDialogs.Kantor);
+		ctrl.SetDialog((int)GameDialogs.Cantor);
 	}
 	
 	public void Button_Market(Button source) {

@@ -31,7 +31,6 @@ public class TraderSlideShowScene : IScene {
 		// Needs a "Main Camera" object carrying a TraderSlideShow component, or the lookup throws
 		// on entering the scene.
 		slideShow = GameObject.Find("Main Camera").GetComponent<TraderSlideShow>();
-		slideShow.Start();
 	}
 	
 	public void OnLeave() {

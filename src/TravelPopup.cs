@@ -3,25 +3,6 @@ using UnityEngine;
 
 
 
-/// <summary>
-/// Outcome of a trip; NotEnoughCash means no travel took place.
-/// </summary>
-public enum TravelMessage
-{
-	OK,
-	TreeEvent,
-	WheelEvent,
-	ArmyEvent,
-	DiseaseEvent,
-	BearEvent,
-	KrakenEvent,
-	StormEvent,
-	BridgeEvent,
-	WetRoadEvent,
-	BanditsEvent,
-	SandBankEvent,
-	NotEnoughCash
-}
 
 public class TravelPopup : BasePopup
 {

@@ -1,0 +1,6 @@
+/// <summary>
+/// An achievement as the platform reports it.
+/// </summary>
+public interface IPlatformAchievement
+{
+}

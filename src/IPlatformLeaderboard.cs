@@ -1,0 +1,6 @@
+/// <summary>
+/// A leaderboard as the platform reports it.
+/// </summary>
+public interface IPlatformLeaderboard
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Argument of IScene.OnHandleEvent.
+/// </summary>
+public class SceneEventArgs : System.EventArgs
+{
+}
