@@ -41,8 +41,7 @@ public class PlacesManager
     }
 
     /// <summary>
-    /// After writing, connections are added again from the globals table; places are saved without
-    /// them and get them back this way.
+    /// Each place writes its own connections.
     /// </summary>
     public void SavePlaces(BinaryWriter bw)
     {
@@ -52,8 +51,6 @@ public class PlacesManager
         {
             places[i].SavePlace(bw);
         }
-
-        SetDefaultConnections();
     }
 
     public int GetUsedConnectionsCount()
