@@ -43,6 +43,7 @@ public class Place
     this.name = name;
     this.type = type;
     this.description = description;
+    this.lastDayVisited = lastDayVisited;
     if (this.HasMarket)
       this.market = new MarketPSM();
     if (this.HasExchange)
