@@ -103,7 +103,8 @@ public class ButtonBase : MonoBehaviour {
 			dragging = (position - dragStart).magnitude > minimum;
 		}
 		OnDrag(position);
-		if (receiver != null) receiver.OnDrag(position, this);
+		// The receiver hears of the press moving only once it is a drag, so a tap stays a tap.
+		if (receiver != null && dragging) receiver.OnDrag(position, this);
 	}
 
 	protected virtual void OnBegin() {

@@ -27,7 +27,7 @@ public static class DebugConsole
 		Print(condition);
 	}
 
-	/// <summary>Runs a typed line: its first word names the command, the rest are its arguments.</summary>
+	/// <summary>Runs a typed line: its first word names the command.</summary>
 	public static void Execute(string line)
 	{
 		if (!IsOpen) return;
@@ -38,9 +38,8 @@ public static class DebugConsole
 			Print("Unknown command: " + words[0]);
 			return;
 		}
-		string[] args = new string[words.Length - 1];
-		Array.Copy(words, 1, args, 0, args.Length);
-		object result = command(args);
+		// Handlers get the whole line, the command word first.
+		object result = command(words);
 		if (result != null) Print(result.ToString());
 	}
 

@@ -17,16 +17,6 @@ namespace Trader.Tests
         private readonly TraderManager tm;
         private readonly Player p;
 
-        static TraderManagerTests()
-        {
-            // Platform reads Application.persistentDataPath once, so this must come first.
-            if (Environment.GetEnvironmentVariable("TRADER_DATA") == null)
-            {
-                string dir = Path.Combine(Path.GetTempPath(), "trader-tests-" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(dir);
-                Environment.SetEnvironmentVariable("TRADER_DATA", dir);
-            }
-        }
 
         public TraderManagerTests()
         {
