@@ -10,25 +10,19 @@ namespace Trader.Tests
     [Collection("Game")]
     public class StartTests
     {
-        private static string Buttons(string screen)
-        {
-            int at = screen.LastIndexOf("  buttons:");
-            return screen.Substring(at, screen.IndexOf('\n', at) - at);
-        }
-
         [Fact]
         public void SplashLeadsToTheMenuAndNewGameGoesThroughTheIntroToTheFirstTown()
         {
             Driver driver = new Driver();
             string screen = driver.Start(Levels.Splash);
             Assert.StartsWith("level splash\nlevel loading\nlevel menu\n--- menu: MainButtons\n", screen);
-            Assert.Contains(" NewGame ", Buttons(screen));
+            Assert.Contains(" NewGame ", Play.Buttons(screen));
 
             screen = driver.Run("tap NewGame");
             if (screen.Contains("--- menu: NewGamePopup\n"))
             {
                 // A game saved in slot 0 by an earlier run is overwritten only when the player says so.
-                Assert.Equal("  buttons: Close Yes No", Buttons(screen));
+                Assert.Equal("  buttons: Close Yes No", Play.Buttons(screen));
                 screen = driver.Run("tap Yes");
             }
             for (int i = 1; i <= 4; i++)
@@ -39,7 +33,7 @@ namespace Trader.Tests
                     text = string.Format(text, TraderManager.Instance.GetWinCashAmount());
                 }
                 Assert.Contains("--- intro\n  Slideshow: " + text + "\n", screen);
-                Assert.Equal("  buttons: Ok", Buttons(screen));
+                Assert.Equal("  buttons: Ok", Play.Buttons(screen));
                 screen = driver.Run("tap Ok");
             }
 
@@ -52,7 +46,7 @@ namespace Trader.Tests
             Assert.Equal(2, tm.CurrentPlaceId);
             string bar = string.Format(Localization.current["M_Day:X"], tm.CurrentPlayer.Day) + " | " + tm.CurrentPlace.Name + " | " + tm.CurrentPlayer.Cash;
             Assert.StartsWith("$ tap Close\n--- game: Town\n  Tilebar: " + bar + "\n", screen);
-            Assert.Equal("  buttons: Map QuestLog Options Market Cantor Tavern", Buttons(screen));
+            Assert.Equal("  buttons: Map QuestLog Options Market Cantor Tavern", Play.Buttons(screen));
         }
     }
 }
