@@ -19,7 +19,7 @@ public static class MenuLevel {
 			Help(MenuDialog.CreditsPopup, strings["M_Credits"]).gameObject,
 			Make.AddPopupFrame<LoadGamePopup>(MenuDialog.LoadGamePopup.ToString(), "Close", "Slot1", "Slot2", "Slot3", "Load", "Back").gameObject,
 			Languages().gameObject,
-			Make.AddPopupFrame<NewGamePopup>(MenuDialog.NewGamePopup.ToString(), "Close", "Yes", "No").gameObject,
+			NewGameQuestion(strings["M_NewGameQuestion"]).gameObject,
 			Help(MenuDialog.HelpPopup, strings["M_Help"]).gameObject
 		};
 	}
@@ -59,14 +59,27 @@ public static class MenuLevel {
 		return root;
 	}
 
+	/// <summary>
+	/// The question whether the game saved in slot 0 may be overwritten, a scene text.
+	/// </summary>
+	private static NewGamePopup NewGameQuestion(string text) {
+		NewGamePopup popup = Make.AddPopupFrame<NewGamePopup>(MenuDialog.NewGamePopup.ToString(), "Close", "Yes", "No");
+		popup.text.Text = text;
+		return popup;
+	}
+
+	/// <summary>
+	/// The view between the clamp edges is three lines high: the help text is longer and scrolls,
+	/// the credits fit.
+	/// </summary>
 	private static HelpPopup Help(MenuDialog id, string text) {
 		HelpPopup help = Make.Dialog<HelpPopup>(id.ToString(), false);
 		Transform t = help.transform;
 		help.Buttons = Make.Grid(t, 100, "Back");
 		help.backgrounds = new GameObject[0];
-		help.clampEdges = new GameObject[] { Make.Obj("clampTop", t, 280, 620), Make.Obj("clampBottom", t, 280, 180) };
+		help.clampEdges = new GameObject[] { Make.Obj("clampTop", t, 280, 620), Make.Obj("clampBottom", t, 280, 540) };
 		help.text = Make.AddText(t, "text", 280, 620, text);
-		help.scroller = Make.AddTextScroller(t, help.text, 620, 180);
+		help.scroller = Make.AddTextScroller(t, help.text, 620, 540);
 		return help;
 	}
 

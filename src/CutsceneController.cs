@@ -197,7 +197,7 @@ public class CutsceneController : MonoBehaviour {
 			totalTime = globalTime;
 		}
 		
-		if (Input.GetKeyDown(KeyCode.S))
+		if (Input.GetKeyDown(KeyCode.S) && Time.timeScale > 0.1f)
 		{
 			Time.timeScale = 0.1f;
 		}

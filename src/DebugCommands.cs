@@ -205,7 +205,7 @@ public class DebugCommands : MonoBehaviour
                 }
             }
             else {
-                return "Type proper command ('add' or 'remove') in 'ach'";
+                return "Type proper command ('set' or 'reset') in 'ach'";
             }
         }
         else {

@@ -121,7 +121,8 @@ public class LangSelectPopup : MonoBehaviour, IDialog
 		}
 		
 		Game.localization.ChangeLanguage(langId);
-		ctrl.SetDialog((int)MenuDialog.MainButtons);
+		// The menu is loaded again, so every dialog sets its texts in the new language.
+		Game.ChangeScene(MenuScene.SCENE_MAINMENU);
 	}
 	
 	public void ResetCartCount()

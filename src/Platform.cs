@@ -37,6 +37,7 @@ public class Platform : MonoBehaviour
 	public void ResetAchievement(AchievementID achievement)
 	{
 		_localAchievements[(int)achievement] = AchFlags.None;
+		achievements[(int)achievement].achieved = false;
 		Social.Active.ReportProgress(achievements[(int)achievement].id, 0, null);
 	}
 	
