@@ -19,19 +19,22 @@ public static class Levels {
 	}
 
 	/// <summary>
-	/// The logo, and one node whose clip reports its end through OnFinished.
+	/// The logo, and two nodes (a logo each) whose clips report their end through OnFinished.
 	/// </summary>
 	private static void BuildSplash() {
 		SplashScene splash = Make.Obj("Splash", null, 0, 0, Make.ScreenZ).AddComponent<SplashScene>();
 		splash.nextSceneName = MenuScene.SCENE_MAINMENU;
 		splash.logoAnim = Make.Anim(Make.AddSprite(splash.transform, "Logo", 640, 360).gameObject, "logo", 2, WrapMode.Once);
 
-		GameObject node = Make.Obj("Node", splash.transform, 640, 360);
-		node.AddComponent<SplashNode>();
-		AnimationEvent finished = new AnimationEvent();
-		finished.time = 1;
-		finished.functionName = "OnFinished";
-		Make.Anim(node, "node", 1, WrapMode.Once).clip.AddEvent(finished);
+		for (int i = 1; i <= 2; i++) {
+			GameObject node = Make.Obj("Node" + i, splash.transform, 640, 360);
+			node.AddComponent<SplashNode>();
+			Make.AddSprite(node.transform, "Logo" + i, 0, 0);
+			AnimationEvent finished = new AnimationEvent();
+			finished.time = 1;
+			finished.functionName = "OnFinished";
+			Make.Anim(node, "node" + i, 1, WrapMode.Once).clip.AddEvent(finished);
+		}
 	}
 
 	private static void BuildLoading() {

@@ -58,8 +58,7 @@ public class SplashScene : MonoBehaviour
     }
 
     /// <summary>
-    /// Advances past the last node without bounds checks, so only the final finish may trigger the
-    /// scene change.
+    /// Hides the finished node and plays the next one; the last one's finish changes the scene.
     /// </summary>
     public void OnNodeFinished(SplashNode node)
     {
@@ -68,6 +67,10 @@ public class SplashScene : MonoBehaviour
         if (current >= nodes.Length && allowExitScene)
         {
             OnNextScene();
+        }
+        else if (current < nodes.Length)
+        {
+            PlayCurrentNode();
         }
     }
 
