@@ -298,7 +298,24 @@ public static class GameLevel {
 	private static GameObject SellBuyGoods() {
 		SellBuyGoodsPopup popup = Make.AddPopupFrame<SellBuyGoodsPopup>(GameDialogs.SellBuyGoodsPopup.ToString(), "Close", "Buy", "Sell");
 		popup.spriteGoods = Make.AddSprite(popup.transform, "Goods", 180, 500);
+		PrefabRow(popup.transform, 260, popup.Buttons[1], popup.Buttons[2]);
 		return popup.gameObject;
+	}
+
+	/// <summary>
+	/// A row whose x is in the prefab's units, where the code sets it (SetLocalPosition_XOffset):
+	/// 20 is the middle of the screen and 7 units are half a button's spacing, so 13 and 27 put
+	/// two buttons side by side. The buttons keep their size.
+	/// </summary>
+	private static void PrefabRow(Transform parent, float y, params Button[] buttons) {
+		const float unit = 85 / 7f;
+		Transform row = Make.Obj("row", parent, Make.Width / 2 - 20 * unit, y).transform;
+		row.localScale = new Vector3(unit, 1, 1);
+		foreach (Button b in buttons) {
+			b.transform.parent = row;
+			b.transform.localScale = new Vector3(1 / unit, 1, 1);
+			b.transform.localPosition = new Vector3(20, 0, -1);
+		}
 	}
 
 	private static GameObject Tutorial() {

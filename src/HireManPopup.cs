@@ -33,6 +33,7 @@ public class HireManPopup : BasePopup
         }
         else
         {
+            text.Text = Localization.current["M_HMenQuestion"];
             // Each option is checked on its own, so hiring 5 can be disabled while hiring 1 is
             // allowed.
             Buttons[1].SetEnable(TraderManager.Instance.CanBuyPeople(1));

@@ -19,6 +19,7 @@ public class NoGoodsPopup: BasePopup
 
     public override void EndShow()
     {
+        base.EndShow();
         // With nothing left only the close button shows; otherwise the yes/no pair does.
         if (limit == 0)
         {
