@@ -15,8 +15,8 @@ public class QuestLogPopup : BasePopup
 	{
 		base.EndShow ();
 
-	    // Only 0 to 3 active quests are handled; with more, the text keeps whatever it held
-	    // before.
+	    // Up to three active quests are padded to the height of three entries; more are listed
+	    // one after another.
 	    switch (TraderManager.Instance.AllActiveQuests.Count)
 	    {
 	        case 0:
@@ -37,6 +37,9 @@ public class QuestLogPopup : BasePopup
                     TraderManager.Instance.AllActiveQuests[0].ShortText, 
                     TraderManager.Instance.AllActiveQuests[1].ShortText, 
                     TraderManager.Instance.AllActiveQuests[2].ShortText);
+                break;
+            default:
+                text.Text = "- " + string.Join("\n\n- ", TraderManager.Instance.AllActiveQuests.ConvertAll(q => q.ShortText).ToArray());
                 break;
 	    }
 	}
