@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using Xunit;
+using static Trader.Tests.Play;
 
 namespace Trader.Tests
 {
@@ -21,20 +22,6 @@ namespace Trader.Tests
             get { return TraderManager.Instance; }
         }
 
-        /// <summary>
-        /// The top bar for the game's state: day, place and cash.
-        /// </summary>
-        private static string Bar()
-        {
-            Player p = Tm.CurrentPlayer;
-            return "  Tilebar: " + string.Format(Localization.current["M_Day:X"], p.Day) + " | " + Tm.CurrentPlace.Name + " | " + p.Cash + "\n";
-        }
-
-        private static string CloseTutorial(Driver driver, string screen)
-        {
-            return screen.Contains(", TutorialPopup\n") ? driver.Run("tap Close") : screen;
-        }
-
         private static void DeleteSaves()
         {
             for (int i = 0; i <= 3; i++)
@@ -48,19 +35,8 @@ namespace Trader.Tests
         /// </summary>
         private static string Destination(Driver driver, int to)
         {
-            CloseTutorial(driver, driver.Run("tap Map"));
+            CloseHints(driver, driver.Run("tap Map"));
             return driver.Run("tap " + to);
-        }
-
-        /// <summary>
-        /// From the town: a paid trip to the place, back in its town with any tutorial closed.
-        /// </summary>
-        private static string Travel(Driver driver, int to)
-        {
-            Destination(driver, to);
-            driver.Run("tap Travel");
-            driver.Run("tap Yes");
-            return CloseTutorial(driver, driver.Run("tap Ok"));
         }
 
         private static string Options(Driver driver, string button)
@@ -89,16 +65,7 @@ namespace Trader.Tests
                 driver.Run("tap Cart 3");
             }
             driver.Run("tap Close");
-            string screen = driver.Run("tap NewGame");
-            if (screen.Contains("--- menu: NewGamePopup\n"))
-            {
-                screen = driver.Run("tap Yes");
-            }
-            while (screen.Contains("--- intro\n"))
-            {
-                screen = driver.Run("tap Ok");
-            }
-            CloseTutorial(driver, screen);
+            Play.FromMenu(driver);
             return driver;
         }
 
@@ -203,7 +170,7 @@ namespace Trader.Tests
             Assert.Contains(second + "  buttons: Close Load Back\n", driver.Run("tap Slot2"));
             driver.Run("tap Back");
             Assert.Contains(first + "  buttons: Close Load Back\n", driver.Run("tap Slot1"));
-            string screen = CloseTutorial(driver, driver.Run("tap Load"));
+            string screen = CloseHints(driver, driver.Run("tap Load"));
             Assert.Contains("--- game: Town\n" + bar, screen);
         }
 
@@ -231,7 +198,7 @@ namespace Trader.Tests
                 Driver driver = DeveloperGame(false);
                 int from = Tm.CurrentPlaceId;
                 List<Connection> routes = Tm.CurrentPlaceConnections;
-                string map = CloseTutorial(driver, driver.Run("tap Map"));
+                string map = CloseHints(driver, driver.Run("tap Map"));
                 string reachable = string.Join(" ", routes.Select(c => c.targetID).Concat(new int[] { from }).OrderBy(id => id));
                 Assert.Equal("  buttons: MapArea " + reachable + " Back", Play.Buttons(map));
                 Assert.StartsWith("$ tap 5\nunknown button: 5\n", driver.Run("tap 5"));
@@ -263,7 +230,7 @@ namespace Trader.Tests
                 }
                 Assert.NotEqual(prices, place.GetPriceList());
                 Assert.Equal(p.Day, Tm.GetSaveGameInfo(0).day);
-                screen = CloseTutorial(driver, driver.Run("tap Ok"));
+                screen = CloseHints(driver, driver.Run("tap Ok"));
                 Assert.Equal(road.targetID, Tm.CurrentPlaceId);
                 Assert.Contains("--- game: Town\n" + Bar(), screen);
 
@@ -276,7 +243,7 @@ namespace Trader.Tests
                 Destination(driver, from);
                 screen = driver.Run("tap Travel");
                 Assert.Contains("  Journey: " + string.Format(Localization.current["EV_NotEnoughCash"], back) + "\n", screen);
-                screen = CloseTutorial(driver, driver.Run("tap Ok"));
+                screen = CloseHints(driver, driver.Run("tap Ok"));
                 Assert.Contains("--- game: Town\n" + Bar(), screen);
                 Assert.Equal(new int[] { road.targetID, cash, day }, new int[] { Tm.CurrentPlaceId, p.Cash, p.Day });
             }
@@ -293,8 +260,8 @@ namespace Trader.Tests
             string bar = Bar();
             foreach (string leave in new string[] { "tap Back", "key Escape", "tap " + Tm.CurrentPlaceId })
             {
-                CloseTutorial(driver, driver.Run("tap Map"));
-                string screen = CloseTutorial(driver, driver.Run(leave));
+                CloseHints(driver, driver.Run("tap Map"));
+                string screen = CloseHints(driver, driver.Run(leave));
                 Assert.Contains("--- game: Town\n" + bar, screen);
                 Assert.Equal("  buttons: Map QuestLog Options Market Cantor Tavern", Play.Buttons(screen));
             }
@@ -305,12 +272,12 @@ namespace Trader.Tests
         {
             Driver driver = Play.NewGame();
             // Bought after the last autosave: only Save and exit keeps it.
-            CloseTutorial(driver, driver.Run("tap Market"));
+            CloseHints(driver, driver.Run("tap Market"));
             driver.Run("tap Food");
             driver.Run("tap Buy");
             driver.Run("tap 1");
             driver.Run("tap Ok");
-            CloseTutorial(driver, driver.Run("tap Back"));
+            CloseHints(driver, driver.Run("tap Back"));
             TraderManager game = Tm;
             int cash = game.CurrentPlayer.Cash, day = game.CurrentPlayer.Day;
 
@@ -333,7 +300,7 @@ namespace Trader.Tests
                 Driver driver = DeveloperGame(true);
                 ConsoleLine(driver, "money " + (Tm.GetWinCashAmount() - Tm.CurrentPlayer.Cash));
                 Assert.True(Tm.HaveWon);
-                CloseTutorial(driver, driver.Run("tap Market"));
+                CloseHints(driver, driver.Run("tap Market"));
                 Player p = Tm.CurrentPlayer;
                 string stats = "  Statistics: Cash=" + p.Cash + " | Day=" + p.Day + " | Quests=" + Tm.FinishedQuests + "/" + Tm.TotalQuests
                     + " | Maps=" + p.Maps + " | People=" + p.People + " | Carts=" + p.Carts + " | Diamonds=" + p.AmountOfDiamonds + " | Points=" + Tm.TotalPoints + "\n";
@@ -351,15 +318,15 @@ namespace Trader.Tests
 
                 // Lose: the diamonds sold, cash below any fare, and a refused trip.
                 driver = DeveloperGame(false);
-                CloseTutorial(driver, driver.Run("tap Cantor"));
+                CloseHints(driver, driver.Run("tap Cantor"));
                 driver.Run("tap Diamonds");
                 driver.Run("tap SellDiamonds");
                 p = Tm.CurrentPlayer;
                 ConsoleLine(driver, "money -" + (p.Cash - 1));
-                string map = CloseTutorial(driver, driver.Run("tap Back"));
+                string map = CloseHints(driver, driver.Run("tap Back"));
                 if (!map.Contains("--- game: Map\n"))
                 {
-                    CloseTutorial(driver, driver.Run("tap Map"));
+                    CloseHints(driver, driver.Run("tap Map"));
                 }
                 driver.Run("tap " + Tm.CurrentPlaceConnections[0].targetID);
                 driver.Run("tap Travel");

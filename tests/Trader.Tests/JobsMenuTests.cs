@@ -57,19 +57,7 @@ namespace Trader.Tests
             driver.Run("tap Cart 3");
             Assert.True(Game.AllowConsoleToggle);
             driver.Run("tap Close");
-            string screen = driver.Run("tap NewGame");
-            if (screen.Contains("--- menu: NewGamePopup\n"))
-            {
-                screen = driver.Run("tap Yes");
-            }
-            while (screen.Contains("--- intro\n"))
-            {
-                screen = driver.Run("tap Ok");
-            }
-            if (screen.Contains("TutorialPopup"))
-            {
-                driver.Run("tap Close");
-            }
+            Play.FromMenu(driver);
             Assert.False(DebugConsole.IsOpen);
             driver.Run("key BackQuote");
             Assert.True(DebugConsole.IsOpen);

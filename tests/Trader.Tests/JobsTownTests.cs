@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Xunit;
+using static Trader.Tests.Play;
 
 namespace Trader.Tests
 {
@@ -13,39 +14,12 @@ namespace Trader.Tests
     [Collection("Game")]
     public class JobsTownTests
     {
-        private static string L(string key, params object[] args)
-        {
-            return string.Format(Localization.current[key], args);
-        }
-
         /// <summary>
         /// A text as the screen prints it.
         /// </summary>
         private static string Shown(string text)
         {
             return text.Replace("\n", " / ");
-        }
-
-        /// <summary>
-        /// Taps a button that must be on screen.
-        /// </summary>
-        private static string Tap(Driver driver, string name)
-        {
-            string screen = driver.Run("tap " + name);
-            Assert.DoesNotContain("unknown button", screen);
-            return screen;
-        }
-
-        /// <summary>
-        /// Closes the tutorial hints on screen and returns the screen after them.
-        /// </summary>
-        private static string CloseHints(Driver driver, string screen)
-        {
-            while (screen.Contains(", TutorialPopup\n"))
-            {
-                screen = Tap(driver, "Close");
-            }
-            return screen;
         }
 
         /// <summary>
@@ -64,20 +38,6 @@ namespace Trader.Tests
         private static string Leave(Driver driver)
         {
             return CloseHints(driver, Back(driver));
-        }
-
-        /// <summary>
-        /// From the town: a paid trip to a neighbouring place, back in its town with any hint closed.
-        /// </summary>
-        private static string Travel(Driver driver, int to)
-        {
-            CloseHints(driver, Tap(driver, "Map"));
-            Tap(driver, to.ToString());
-            Tap(driver, "Travel");
-            Tap(driver, "Yes");
-            string screen = CloseHints(driver, Tap(driver, "Ok"));
-            Assert.Equal(to, TraderManager.Instance.CurrentPlaceId);
-            return screen;
         }
 
         /// <summary>

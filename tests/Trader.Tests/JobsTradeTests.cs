@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Xunit;
+using static Trader.Tests.Play;
 
 namespace Trader.Tests
 {
@@ -20,21 +21,6 @@ namespace Trader.Tests
             get { return TraderManager.Instance.CurrentPlayer; }
         }
 
-        private static string L(string key, params object[] args)
-        {
-            return string.Format(Localization.current[key], args);
-        }
-
-        /// <summary>
-        /// Taps a button that must be on screen.
-        /// </summary>
-        private static string Tap(Driver driver, string name)
-        {
-            string screen = driver.Run("tap " + name);
-            Assert.DoesNotContain("unknown button", screen);
-            return screen;
-        }
-
         /// <summary>
         /// Enters a building of the town and closes its first-visit hint.
         /// </summary>
@@ -42,11 +28,6 @@ namespace Trader.Tests
         {
             string screen = Tap(driver, building);
             return screen.Contains(", TutorialPopup\n") ? Tap(driver, "Close") : screen;
-        }
-
-        private static string Bar()
-        {
-            return "  Tilebar: " + L("M_Day:X", P.Day) + " | " + TM.CurrentPlace.Name + " | " + P.Cash + "\n";
         }
 
         private static string Row(Goods g)
@@ -434,24 +415,6 @@ namespace Trader.Tests
         {
             return found == 1 ? L(Kind("M_MineFound1/X", "M_RuinFound1/X"), P.AmountOfDiamonds)
                 : L(Kind("M_MineFoundX/X", "M_RuinFoundX/X"), found, P.AmountOfDiamonds);
-        }
-
-        /// <summary>
-        /// Opens the map from the town, travels to the place and returns the town screen there.
-        /// </summary>
-        private static string Travel(Driver driver, int place)
-        {
-            string screen = Tap(driver, "Map");
-            if (screen.Contains(", TutorialPopup\n"))
-            {
-                Tap(driver, "Close");
-            }
-            Tap(driver, place.ToString());
-            Tap(driver, "Travel");
-            Tap(driver, "Yes");
-            screen = Tap(driver, "Ok");
-            Assert.Equal(place, TM.CurrentPlaceId);
-            return screen.Contains(", TutorialPopup\n") ? Tap(driver, "Close") : screen;
         }
     }
 }
