@@ -181,7 +181,7 @@ public class DataTests
 			foreach (Match m in call.Matches(File.ReadAllText(file)))
 				foreach (Match k in literal.Matches(m.Groups[2].Value))
 					add(k.Groups[1].Value, 0);
-		foreach (string k in new[] { "M_Help", "M_Credits", "INT_1", "INT_2", "INT_4", "WIN_1", "WIN_2", "WIN_3", "LOSE_1", "LOSE_2", "LOSE_3" })
+		foreach (string k in new[] { "M_Help", "M_Credits", "M_NewGameQuestion", "INT_1", "INT_2", "INT_4", "WIN_1", "WIN_2", "WIN_3", "LOSE_1", "LOSE_2", "LOSE_3" })
 			add(k, 0);
 		for (int i = 0; i < 11; i++) { add("I_" + i, 0); add("T_" + i, 0); }
 		for (int i = 0; i < G.achievments.Length; i++) add("A_" + i, 0);
