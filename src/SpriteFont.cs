@@ -2,14 +2,13 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A bitmap font read from a plain text definition: a "common lineHeight= base= scaleW= scaleH="
+/// A bitmap font read from a plain text definition: a "common lineHeight= scaleW= scaleH="
 /// line, one "char id= x= y= width= height= xoffset= yoffset= xadvance=" line per glyph and
 /// "kerning first= second= amount=" lines.
 /// </summary>
 public class SpriteFont {
 	public TextAsset fontDef;
 	public float lineHeight;
-	public float baseHeight;
 	public float texWidth = 1;
 	public float texHeight = 1;
 	public Dictionary<int, SpriteChar> chars = new Dictionary<int, SpriteChar>();
@@ -22,7 +21,6 @@ public class SpriteFont {
 			string tag = lines[i].Trim().Split(' ')[0];
 			if (tag == "common") {
 				lineHeight = Value(values, "lineHeight");
-				baseHeight = Value(values, "base");
 				texWidth = Value(values, "scaleW");
 				texHeight = Value(values, "scaleH");
 			} else if (tag == "char") {

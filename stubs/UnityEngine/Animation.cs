@@ -11,8 +11,6 @@ public class Animation : Behaviour
 	AnimationClip m_Clip;
 	bool m_PlayAutomatically = true;
 	WrapMode m_WrapMode;
-	List<AnimationClip> m_Clips = new List<AnimationClip>();
-	List<string> m_Names = new List<string>();
 	[NonSerialized] List<AnimationState> m_States;
 
 	// The default clip; it also gets a state under its own name.
@@ -47,7 +45,6 @@ public class Animation : Behaviour
 			if (m_States == null)
 			{
 				m_States = new List<AnimationState>();
-				for (int i = 0; i < m_Clips.Count; i++) m_States.Add(new AnimationState(m_Clips[i], m_Names[i]));
 				if (m_Clip != null && this[m_Clip.name] == null) m_States.Add(new AnimationState(m_Clip, m_Clip.name));
 			}
 			return m_States;
@@ -56,13 +53,6 @@ public class Animation : Behaviour
 
 	public AnimationState this[string name] { get { return States.FirstOrDefault(s => s.name == name); } }
 	public bool isPlaying { get { return States.Any(s => s.enabled); } }
-
-	public void AddClip(AnimationClip clip, string newName)
-	{
-		m_Clips.Add(clip);
-		m_Names.Add(newName);
-		if (m_States != null) m_States.Add(new AnimationState(clip, newName));
-	}
 
 	public bool Play() { return m_Clip != null && Play(m_Clip.name); }
 

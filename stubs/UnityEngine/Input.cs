@@ -27,8 +27,6 @@ public static class Input
 {
 	static Touch[] nextTouches = new Touch[0], frameTouches = new Touch[0];
 	static HashSet<KeyCode> nextKeys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
-	static Vector3 nextMouse, mouse;
-	static bool nextButton, button, lastButton;
 
 	// Kept as set; touches are not turned into mouse events here.
 	public static bool simulateMouseWithTouches { get; set; } = true;
@@ -39,13 +37,6 @@ public static class Input
 	// GetKeyDown/GetKey during the next Step, GetKeyUp during the Step after.
 	public static void PressKey(KeyCode key) { nextKeys.Add(key); }
 
-	// Mouse position and button 0 from the next Step on.
-	public static void SetMouse(Vector3 position, bool buttonDown)
-	{
-		nextMouse = position;
-		nextButton = buttonDown;
-	}
-
 	internal static void BeginFrame()
 	{
 		frameTouches = nextTouches;
@@ -53,9 +44,6 @@ public static class Input
 		keysUp = keysDown;
 		keysDown = nextKeys;
 		nextKeys = new HashSet<KeyCode>();
-		lastButton = button;
-		button = nextButton;
-		mouse = nextMouse;
 	}
 
 	internal static void EndFrame() { frameTouches = new Touch[0]; }
@@ -66,21 +54,19 @@ public static class Input
 		nextKeys = new HashSet<KeyCode>();
 		keysDown = new HashSet<KeyCode>();
 		keysUp = new HashSet<KeyCode>();
-		nextMouse = mouse = Vector3.zero;
-		nextButton = button = lastButton = false;
 	}
 
 	public static int touchCount { get { return frameTouches.Length; } }
 	public static Touch[] touches { get { return (Touch[])frameTouches.Clone(); } }
 	public static Touch GetTouch(int index) { return frameTouches[index]; }
 
-	public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
 	public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 	public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
-	public static bool anyKeyDown { get { return keysDown.Count > 0 || GetMouseButtonDown(0); } }
+	public static bool anyKeyDown { get { return keysDown.Count > 0; } }
 
-	public static Vector3 mousePosition { get { return mouse; } }
-	public static bool GetMouseButton(int button) { return button == 0 && Input.button; }
-	public static bool GetMouseButtonDown(int button) { return button == 0 && Input.button && !lastButton; }
-	public static bool GetMouseButtonUp(int button) { return button == 0 && !Input.button && lastButton; }
+	// No mouse here: the host feeds touches.
+	public static Vector3 mousePosition { get { return Vector3.zero; } }
+	public static bool GetMouseButton(int button) { return false; }
+	public static bool GetMouseButtonDown(int button) { return false; }
+	public static bool GetMouseButtonUp(int button) { return false; }
 }

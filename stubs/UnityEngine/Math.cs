@@ -32,14 +32,6 @@ public static class Mathf
 public static class Random
 {
 	static System.Random generator = new System.Random();
-	static int s_Seed;
-
-	// Setting the seed makes the following Range calls repeat, as in Unity.
-	public static int seed
-	{
-		get { return s_Seed; }
-		set { s_Seed = value; generator = new System.Random(value); }
-	}
 
 	// min inclusive, max exclusive (min when max <= min).
 	public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }

@@ -85,12 +85,6 @@ public class Object
 	public static Object Instantiate(Object original) { return Cloner.Clone(original, false, Vector3.zero, Quaternion.identity); }
 	public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, true, position, rotation); }
 
-	// Deferred to the end of the current frame (the next Step when called outside one).
-	public static void Destroy(Object obj)
-	{
-		if ((object)obj != null) PlayerLoop.toDestroy.Add(obj);
-	}
-
 	public static void DontDestroyOnLoad(Object target)
 	{
 		GameObject go = target as GameObject;
@@ -319,7 +313,7 @@ public class Behaviour : Component
 }
 
 // Positions and scales compose through the parents; rotations are kept but ignored in the math.
-public class Transform : Component, IEnumerable
+public class Transform : Component
 {
 	Vector3 m_LocalPosition;
 	Quaternion m_LocalRotation = Quaternion.identity;
@@ -379,8 +373,6 @@ public class Transform : Component, IEnumerable
 		}
 		return t;
 	}
-
-	public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 	public Vector3 TransformPoint(Vector3 position)
 	{

@@ -19,7 +19,6 @@ public static class PlayerLoop
 	internal static readonly List<AudioSource> audioSources = new List<AudioSource>();
 	internal static readonly List<GameObject> pending = new List<GameObject>();
 	internal static readonly List<Animation> autoPlay = new List<Animation>();
-	internal static readonly List<Object> toDestroy = new List<Object>();
 	internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 	internal static readonly List<(MonoBehaviour target, string method, double time)> invokes = new List<(MonoBehaviour, string, double)>();
 	internal static readonly List<(string name, int frame, AsyncOperation op)> loads = new List<(string, int, AsyncOperation)>();
@@ -70,7 +69,6 @@ public static class PlayerLoop
 			Send("LateUpdate");
 			GUI.labels.Clear();
 			Send("OnGUI");
-			DestroyPending();
 			RunLoads();
 		}
 		finally
@@ -91,7 +89,6 @@ public static class PlayerLoop
 		Compact();
 		pending.Clear();
 		autoPlay.Clear();
-		toDestroy.Clear();
 		coroutines.Clear();
 		invokes.Clear();
 		loads.Clear();
@@ -254,48 +251,19 @@ public static class PlayerLoop
 		coroutines.RemoveAll(c => c.done);
 	}
 
-	static void DestroyPending()
+	static void DestroyNow(GameObject go)
 	{
-		while (toDestroy.Count > 0)
+		List<GameObject> tree = Subtree(go);
+		foreach (GameObject g in tree) g.dying = true;
+		foreach (GameObject g in tree) RefreshObject(g, false);
+		foreach (GameObject g in tree)
 		{
-			Object[] list = toDestroy.ToArray();
-			toDestroy.Clear();
-			foreach (Object o in list) DestroyNow(o);
+			g.destroyed = true;
+			foreach (Component k in g.components) k.destroyed = true;
 		}
-	}
-
-	static void DestroyNow(Object o)
-	{
-		if (o.destroyed) return;
-		GameObject go = o as GameObject;
-		Component c = o as Component;
-		if (go != null)
-		{
-			List<GameObject> tree = Subtree(go);
-			foreach (GameObject g in tree) g.dying = true;
-			foreach (GameObject g in tree) RefreshObject(g, false);
-			foreach (GameObject g in tree)
-			{
-				g.destroyed = true;
-				foreach (Component k in g.components) k.destroyed = true;
-			}
-			Transform parent = go.transform.m_Parent;
-			if ((object)parent != null) parent.children.Remove(go.transform);
-			Compact();
-		}
-		else if (c != null)
-		{
-			if (c is Transform) return;
-			c.dying = true;
-			RefreshComponent(c, false);
-			c.destroyed = true;
-			c.m_GameObject.components.Remove(c);
-			Compact();
-		}
-		else
-		{
-			o.destroyed = true;
-		}
+		Transform parent = go.transform.m_Parent;
+		if ((object)parent != null) parent.children.Remove(go.transform);
+		Compact();
 	}
 
 	static void Compact()
@@ -332,7 +300,6 @@ public static class PlayerLoop
 			Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been registered.");
 			return;
 		}
-		DestroyPending();
 		foreach (GameObject g in gameObjects.ToArray())
 		{
 			if (!g.destroyed && !g.isAsset && !g.dontDestroy && (object)g.transform.m_Parent == null) DestroyNow(g);
