@@ -197,10 +197,28 @@ public class Driver {
 		int still = 0;
 		for (int frame = 0; frame < MaxFrames && still < StillFrames && !Quit; frame++) {
 			Step(1);
-			string now = Screen(false);
+			string now = Screen(false) + Lists();
 			still = now == last && !Busy() ? still + 1 : 0;
 			last = now;
 		}
+	}
+
+	/// <summary>
+	/// Where the scrolled lists stand on the screen of the camera that sees them, to the pixel: a
+	/// list still gliding to where it was paged or flung has not come to rest.
+	/// </summary>
+	private static string Lists() {
+		StringBuilder sb = new StringBuilder();
+		TraceCollider tc = TraceCollider.Instance;
+		foreach (BaseScroller scroller in UnityEngine.Object.FindObjectsOfType(typeof(BaseScroller))) {
+			foreach (CameraData cd in tc != null && tc.cameras != null ? tc.cameras : new CameraData[0]) {
+				Vector3 p = cd.camera.WorldToScreenPoint(scroller.scrollTransform.position);
+				if (p.x >= 0 && p.x <= UnityEngine.Screen.width) {
+					sb.Append(" ").Append(Math.Round(p.y));
+				}
+			}
+		}
+		return sb.ToString();
 	}
 
 	/// <summary>
@@ -310,8 +328,10 @@ public class Driver {
 	}
 
 	/// <summary>
-	/// The buttons that a touch reaches now, with their screen points: active, collider on, the
-	/// centre of the collider on the screen of a camera that takes input, and nothing in front of it.
+	/// The buttons that a touch reaches now, with their screen points: active, collider on, a point
+	/// of the collider on the screen of a camera that takes input, and nothing in front of it. The
+	/// point is the centre, or else one near the bottom or the top edge. A dialog's own collider
+	/// only keeps taps from what lies below it, and is no button.
 	/// </summary>
 	private static List<KeyValuePair<BroadcastCollider, Vector2>> Tappable() {
 		List<KeyValuePair<BroadcastCollider, Vector2>> found = new List<KeyValuePair<BroadcastCollider, Vector2>>();
@@ -320,18 +340,27 @@ public class Driver {
 			return found;
 		}
 		foreach (BroadcastCollider bc in UnityEngine.Object.FindObjectsOfType(typeof(BroadcastCollider))) {
-			if (bc.collider == null || !bc.collider.enabled) {
-				continue;
-			}
-			foreach (CameraData cd in tc.cameras) {
-				Vector3 p = cd.camera.WorldToScreenPoint(bc.collider.bounds.center);
-				if (p.x >= 0 && p.y >= 0 && p.x <= UnityEngine.Screen.width && p.y <= UnityEngine.Screen.height && TopAt(tc, p) == bc) {
-					found.Add(new KeyValuePair<BroadcastCollider, Vector2>(bc, new Vector2(p.x, p.y)));
-					break;
-				}
+			Vector2 point;
+			if (bc.collider != null && bc.collider.enabled && bc.GetComponent(typeof(IDialog)) == null && Reaches(tc, bc, out point)) {
+				found.Add(new KeyValuePair<BroadcastCollider, Vector2>(bc, point));
 			}
 		}
 		return found;
+	}
+
+	private static bool Reaches(TraceCollider tc, BroadcastCollider bc, out Vector2 point) {
+		Bounds bounds = bc.collider.bounds;
+		foreach (float offset in new float[] { 0, -0.4f, 0.4f }) {
+			foreach (CameraData cd in tc.cameras) {
+				Vector3 p = cd.camera.WorldToScreenPoint(bounds.center + new Vector3(0, bounds.size.y * offset, 0));
+				if (p.x >= 0 && p.y >= 0 && p.x <= UnityEngine.Screen.width && p.y <= UnityEngine.Screen.height && TopAt(tc, p) == bc) {
+					point = new Vector2(p.x, p.y);
+					return true;
+				}
+			}
+		}
+		point = Vector2.zero;
+		return false;
 	}
 
 	/// <summary>

@@ -6,6 +6,11 @@ using UnityEngine;
 /// tilebar, the cash emitter and dialogs 0-22 in GameDialogs order.
 /// </summary>
 public static class GameLevel {
+	/// <summary>
+	/// Where the market lies, far enough right that the camera of the other screens does not see it.
+	/// </summary>
+	private const float MarketX = 2000;
+
 	public static void Build() {
 		GameObject cam = Make.MainCamera();
 		TraderGame game = cam.AddComponent<TraderGame>();
@@ -174,46 +179,85 @@ public static class GameLevel {
 	}
 
 	/// <summary>
-	/// The price list: a heading and one row per good (named after it) under the list the scroller
-	/// moves, the wagon, the cart count and the load.
+	/// The price list, in the units its scripts take: rows 1.2 apart under a heading, a list area
+	/// six rows high that the scroller moves the ten rows through, the knob and bar beside it, the
+	/// wagon, the cart count and the load. It lies right of the other screens and has a camera of
+	/// its own that shows just the list area, so rows scrolled out of it are off the screen or under
+	/// the heading.
 	/// </summary>
 	private static Market MarketScreen() {
-		Market market = Make.Dialog<Market>(GameDialogs.Market.ToString(), false);
+		const float top = 4.2f, bottom = -4.2f, line = 1.2f, listX = -1.8f, listWidth = 10.8f, barX = 4.4f;
+		GameObject camera = new GameObject("MarketCamera");
+		camera.transform.position = new Vector3(MarketX, 0, -100);
+		camera.AddComponent<Camera>().orthographicSize = (top - bottom) / 2;
+		camera.AddComponent<MarketCamera>();
+
+		Market market = new GameObject(GameDialogs.Market.ToString()).AddComponent<Market>();
 		Transform t = market.transform;
-		market.buttons = Make.Grid(t, 40, "Back", "Quest");
-		market.scenery = new GameObject[] { Make.Obj("Stall", t, 0, 0), Make.Obj("Goods", t, 0, 0), Make.AddSprite(t, "Wagon", 1150, 150).gameObject };
-		market.minListPos = Make.Obj("listBottom", t, 0, 100);
-		market.maxListPos = Make.Obj("listTop", t, 0, 640);
-		market.bkgTransform = Make.Obj("listBackground", t, 640, 370).transform;
-		market.btnTransform = Make.Obj("scrollButton", t, 1200, 370).transform;
-		market.numCarts = Make.AddText(t, "Carts", 1000, 100, "");
-		market.kgs = Make.AddText(t, "Load", 1000, 60, "");
+		t.position = new Vector3(MarketX, 0, Make.ScreenZ);
+		market.buttons = new Button[] { MarketButton(t, "Back", 3.4f), MarketButton(t, "Quest", 2.2f) };
+		market.scenery = new GameObject[] { Make.Obj("Stall", t, 0, 0), Make.Obj("Goods", t, 0, 0), Make.AddSprite(t, "Wagon", 6, -3).gameObject };
+		market.minListPos = Make.Obj("listBottom", t, listX - listWidth / 2, bottom);
+		market.maxListPos = Make.Obj("listTop", t, listX + listWidth / 2, top);
+		market.bkgTransform = Make.Obj("listBackground", t, listX, 0).transform;
+		market.btnTransform = Make.Obj("scrollButton", t, barX, 0).transform;
+		market.numCarts = Make.AddText(t, "Carts", 5.4f, 0.6f, "");
+		market.kgs = Make.AddText(t, "Load", 5.4f, -0.6f, "");
 
 		GameObject list = Make.Obj("list", t, 0, 0);
-		market.heading = Row(t, "heading", 0);
+		market.heading = Row(t, "heading", top);
 		string[] captions = { "Goods", "Buy", "Sell", "Have", "Average" };
 		for (int i = 0; i < captions.Length; i++) {
 			market.heading.texts[i].Text = captions[i];
 		}
+		// The heading keeps taps from the rows scrolled under it.
+		BoxCollider cover = market.heading.gameObject.AddComponent<BoxCollider>();
+		cover.center = new Vector3(listX, -line / 2, -2);
+		cover.size = new Vector3(listWidth, line, 1);
 		market.items = new MarketListItem[(int)Goods.Diamonds];
 		for (int i = 0; i < market.items.Length; i++) {
-			MarketListItem row = Row(list.transform, ((Goods)i).ToString(), -44 * (i + 1));
-			row.button = Make.AddButton<ButtonBase>(row.transform, row.name, null, 640, 0, 1000, 40);
+			MarketListItem row = Row(list.transform, ((Goods)i).ToString(), -line * i);
+			row.button = Make.AddButton<ButtonBase>(row.transform, row.name, null, listX, -line / 2, listWidth, line);
 			Make.Draggable(row.button);
-			row.lines = new GameObject[] { Make.AddSprite(row.transform, "line", 640, -20).gameObject };
-			row.dot = Make.AddSprite(row.transform, "dot", 130, 0).gameObject;
+			row.lines = new GameObject[] { Make.AddSprite(row.transform, "line", listX, 0).gameObject };
+			row.dot = Make.AddSprite(row.transform, "dot", listX - listWidth / 2, -line / 2).gameObject;
 			market.items[i] = row;
 		}
-		market.scroller = Make.AddScroller<MarketScroller>(t, list.transform, 100, 640);
-		market.scroller.market = market;
+
+		MarketScroller scroller = Make.Obj("scroller", t, 0, 0).AddComponent<MarketScroller>();
+		scroller.market = market;
+		scroller.autoScroll = false;
+		scroller.scrollTransform = list.transform;
+		scroller.scrollBounds = new Transform[] { market.minListPos.transform, market.maxListPos.transform };
+		// The knob and the bar run the height of the list area below the heading.
+		float mid = (bottom + top - line) / 2, height = top - line - bottom;
+		scroller.scrollKnob = Make.AddButton<ScrollerKnob>(t, "ScrollKnob", null, barX, mid, 0.6f, height);
+		scroller.scrollKnob.transform.localPosition += new Vector3(0, 0, -1);
+		scroller.scrollKnob.scroll = scroller.scrollKnob.transform;
+		scroller.scrollSlider = Make.AddButton<ScrollerSlider>(t, "ScrollBar", null, barX, mid, 0.6f, height);
+		scroller.scrollBkg = Make.AddButton<ScrollerBkg>(t, "ScrollArea", null, listX, mid, listWidth, height);
+		scroller.scrollBkg.transform.localPosition += new Vector3(0, 0, 1);
+		scroller.scrollBkg.boxCollider = scroller.scrollBkg.GetComponent<BoxCollider>();
+		Make.Draggable(scroller.scrollKnob);
+		Make.Draggable(scroller.scrollBkg);
+		market.scroller = scroller;
+		foreach (SpriteText text in market.GetComponentsInChildren<SpriteText>()) {
+			text.characterSize = 0.4f;
+		}
 		return market;
+	}
+
+	private static Button MarketButton(Transform parent, string name, float y) {
+		Button b = Make.AddButton<Button>(parent, name, "Button_" + name, 6, y, 2.4f, 1);
+		b.text = Make.AddText(b.transform, name, 0, 0, "");
+		return b;
 	}
 
 	private static MarketListItem Row(Transform parent, string name, float y) {
 		MarketListItem row = Make.Obj(name, parent, 0, y).AddComponent<MarketListItem>();
 		row.texts = new SpriteText[5];
 		for (int i = 0; i < row.texts.Length; i++) {
-			row.texts[i] = Make.AddText(row.transform, "text", 160 + i * 200, 0, "");
+			row.texts[i] = Make.AddText(row.transform, "text", -6.6f + i * 2.2f, -0.6f, "");
 		}
 		return row;
 	}

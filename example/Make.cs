@@ -123,14 +123,13 @@ public static class Make {
 
 	/// <summary>
 	/// The root of a dialog: a screen, or a popup whose collider over the whole screen keeps taps
-	/// from the screen below.
+	/// from the screens below, the market's camera too, as taps end at the first BroadcastCollider.
 	/// </summary>
 	public static T Dialog<T>(string name, bool popup) where T : MonoBehaviour {
 		GameObject go = Obj(name, null, 0, 0, popup ? PopupZ : ScreenZ);
 		if (popup) {
-			BoxCollider box = go.AddComponent<BoxCollider>();
-			box.center = new Vector3(Width / 2, Height / 2, 0);
-			box.size = new Vector3(Width, Height, 1);
+			AddCollider(go, Width, Height);
+			go.GetComponent<BoxCollider>().center = new Vector3(Width / 2, Height / 2, 0);
 		}
 		return go.AddComponent<T>();
 	}

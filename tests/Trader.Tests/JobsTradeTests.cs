@@ -87,6 +87,17 @@ namespace Trader.Tests
             Assert.Contains(Row(g[0]), screen);
             Assert.Contains("  Market: Carts=1 | Load=" + L("M_X/XKg", P.Load, P.GetMaximumLoad()) + "\n", screen);
 
+            // Porcelain, sold here, lies below the six rows in view until the list is dragged up;
+            // the rows above come back when it is dragged down.
+            Assert.Contains("unknown button: Porcelain", driver.Run("tap Porcelain"));
+            driver.Run("drag " + g[0] + " 0 100");
+            cash = P.Cash;
+            price = TM.GetPrice(Goods.Porcelain);
+            screen = Buy(driver, Goods.Porcelain, "1");
+            Assert.Equal(cash - price, P.Cash);
+            Assert.Contains(Row(Goods.Porcelain), screen);
+            driver.Run("drag Porcelain 0 -100");
+
             // 999 is more than the cash or the free load allows: the keypad stops at the most.
             cash = P.Cash;
             price = TM.GetPrice(g[1]);
