@@ -147,8 +147,8 @@ public class BaseScroller : MonoBehaviour {
 		// Stops any inertia before a page jump. A click above the knob pages up and a click below
 		// it pages down.
 		ScrollEnd(0);
-		if (position.y < scrollKnob.scroll.position.y) PageUp();
-		else PageDown();
+		if (position.y < scrollKnob.scroll.position.y) PageDown();
+		else PageUp();
 	}
 	
 	public float TargetCurrentY

@@ -67,7 +67,7 @@ public class MarketScroller : BaseScroller {
 	
 	protected override void PageDown ()
 	{
-		targetCurrentY -= linesPerPage * lineHeight;
+		targetCurrentY += linesPerPage * lineHeight;
 		targetCurrentY = Mathf.Clamp(targetCurrentY,scrollMin,scrollMax);
 		
 		base.PageDown ();
@@ -75,8 +75,7 @@ public class MarketScroller : BaseScroller {
 	
 	protected override void PageUp ()
 	{
-		// Paging up moves one line less than paging down, (3-1) * 1.2 = 2.4 units instead of 3.6.
-		targetCurrentY += (linesPerPage - 1) * lineHeight;
+		targetCurrentY -= linesPerPage * lineHeight;
 		targetCurrentY = Mathf.Clamp(targetCurrentY,scrollMin,scrollMax);
 		
 		base.PageUp ();

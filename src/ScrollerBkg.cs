@@ -77,6 +77,7 @@ public class ScrollerBkg : ButtonBase {
 		base.OnBegin ();
 		
 		startDragging = true;
+		inertia = 0;
 	}
 	
 	protected override void  OnEnded ()

@@ -525,7 +525,7 @@ public class Sprite : MonoBehaviour
     private void UpdateUvs(bool updateProgressBar)
     {
         //Update all sprite UVs.
-        mesh.uv = mesh.uv2 = mesh.uv1 = meshUvs = frame.uvRect;
+        mesh.uv = mesh.uv2 = mesh.uv1 = meshUvs = (Vector2[])frame.uvRect.Clone();
 
         //Updates the progress bar.
         if (updateProgressBar)
@@ -678,11 +678,11 @@ public class Sprite : MonoBehaviour
     {
         //Update the top vertices position.
         meshVertices[0].y = (-((frame.textureRect.height / 2) * sizePercent) +
-            meshVerticesAppendix[3].y) + ((frame.textureRect.height * sizePercent) -
+            meshVerticesAppendix[3].y) + ((frame.textureRect.height * sizePercent) +
             meshVerticesAppendix[0].y - meshVerticesAppendix[3].y) * percent - pivot.y;
 
         meshVertices[1].y = (-((frame.textureRect.height / 2) * sizePercent) +
-            meshVerticesAppendix[2].y) + ((frame.textureRect.height * sizePercent) -
+            meshVerticesAppendix[2].y) + ((frame.textureRect.height * sizePercent) +
             meshVerticesAppendix[1].y - meshVerticesAppendix[2].y) * percent - pivot.y;
 
         //Update the top uvs.
@@ -717,12 +717,12 @@ public class Sprite : MonoBehaviour
     {
         //Update the bottom vertices position.
         meshVertices[2].y = ((frame.textureRect.height / 2) * sizePercent) +
-            meshVerticesAppendix[1].y - ((frame.textureRect.height * sizePercent) -
-            meshVerticesAppendix[1].y + meshVerticesAppendix[2].y) * percent - pivot.y;
+            meshVerticesAppendix[1].y - ((frame.textureRect.height * sizePercent) +
+            meshVerticesAppendix[1].y - meshVerticesAppendix[2].y) * percent - pivot.y;
 
         meshVertices[3].y = ((frame.textureRect.height / 2) * sizePercent) +
-            meshVerticesAppendix[0].y - ((frame.textureRect.height * sizePercent) -
-            meshVerticesAppendix[0].y + meshVerticesAppendix[3].y) * percent - pivot.y;
+            meshVerticesAppendix[0].y - ((frame.textureRect.height * sizePercent) +
+            meshVerticesAppendix[0].y - meshVerticesAppendix[3].y) * percent - pivot.y;
 
         //Update the bottom uvs.
         if (!frame.rotated)
@@ -904,23 +904,23 @@ public class Sprite : MonoBehaviour
             switch (vertex)
             {
                 case Vertex.LeftTop:
-                    meshVerticesAppendixPercent[0].x = vertexAppendix.x / frame.textureRect.width * sizePercent;
-                    meshVerticesAppendixPercent[0].y = 1 - vertexAppendix.y / frame.textureRect.height * sizePercent;
+                    meshVerticesAppendixPercent[0].x = vertexAppendix.x / (frame.textureRect.width * sizePercent);
+                    meshVerticesAppendixPercent[0].y = 1 + vertexAppendix.y / (frame.textureRect.height * sizePercent);
                     break;
 
                 case Vertex.RightTop:
-                    meshVerticesAppendixPercent[1].x = 1 - vertexAppendix.x / frame.textureRect.width * sizePercent;
-                    meshVerticesAppendixPercent[1].y = 1 - vertexAppendix.y / frame.textureRect.height * sizePercent;
+                    meshVerticesAppendixPercent[1].x = 1 + vertexAppendix.x / (frame.textureRect.width * sizePercent);
+                    meshVerticesAppendixPercent[1].y = 1 + vertexAppendix.y / (frame.textureRect.height * sizePercent);
                     break;
 
                 case Vertex.RightBottom:
-                    meshVerticesAppendixPercent[2].x = 1 - vertexAppendix.x / frame.textureRect.width * sizePercent;
-                    meshVerticesAppendixPercent[2].y = vertexAppendix.y / frame.textureRect.height * sizePercent;
+                    meshVerticesAppendixPercent[2].x = 1 + vertexAppendix.x / (frame.textureRect.width * sizePercent);
+                    meshVerticesAppendixPercent[2].y = vertexAppendix.y / (frame.textureRect.height * sizePercent);
                     break;
 
                 case Vertex.LeftBottom:
-                    meshVerticesAppendixPercent[3].x = vertexAppendix.x / frame.textureRect.width * sizePercent;
-                    meshVerticesAppendixPercent[3].y = vertexAppendix.y / frame.textureRect.height * sizePercent;
+                    meshVerticesAppendixPercent[3].x = vertexAppendix.x / (frame.textureRect.width * sizePercent);
+                    meshVerticesAppendixPercent[3].y = vertexAppendix.y / (frame.textureRect.height * sizePercent);
                     break;
             }
         }

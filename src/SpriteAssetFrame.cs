@@ -55,9 +55,9 @@ public partial class SpriteAssetFrame {
         }
         else {
             xMin = textureRect.xMin;
-            yMax = textureWidth - textureRect.yMin;
+            yMax = textureHeight - textureRect.yMin;
             xMax = textureRect.xMin + textureRect.height;
-            yMin = textureWidth - (textureRect.yMin + textureRect.width);
+            yMin = textureHeight - (textureRect.yMin + textureRect.width);
         }
 
         // from top right clock order

@@ -73,7 +73,7 @@ public class TextScroller : BaseScroller {
 	
 	protected override void PageDown ()
 	{
-		targetCurrentY -= linesPerPage * lineHeight;
+		targetCurrentY += linesPerPage * lineHeight;
 		targetCurrentY = Mathf.Clamp(targetCurrentY,scrollMin,scrollMax);
 		
 		base.PageDown ();
@@ -81,7 +81,7 @@ public class TextScroller : BaseScroller {
 	
 	protected override void PageUp ()
 	{
-		targetCurrentY += (linesPerPage - 1) * lineHeight;
+		targetCurrentY -= linesPerPage * lineHeight;
 		targetCurrentY = Mathf.Clamp(targetCurrentY,scrollMin,scrollMax);
 		
 		base.PageUp ();

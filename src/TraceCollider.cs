@@ -221,8 +221,8 @@ public class TraceCollider : MonoBehaviour {
 	private void EndedMonitor(InputType inputType, Vector3 point, int inputID) {
 		if(detectedColliderDict.ContainsKey(inputID)) {
 			// Ended only when the release ray lands on the collider the press began on; any other
-			// release sends FocusOff.
-			if(collidersById.ContainsKey(inputID) && (collidersById[inputID] == detectedCollider)) {
+			// release sends FocusOff. A dragged collider keeps the focus to the end.
+			if(collidersById.ContainsKey(inputID) && (detectedColliderDict[inputID].Drag || ScreenPointToRay(point) == RaycastResult.BroadcastColliderDetected) && (collidersById[inputID] == detectedCollider)) {
 				detectedColliderDict[inputID].AddInputPhase(InputPhase.InputEnded, true);
 			}
 			else {
@@ -302,7 +302,7 @@ public class TraceCollider : MonoBehaviour {
 			if(detectedColliderDict.ContainsKey(mouseButtonID)) {
 				if(!detectedColliderDict[mouseButtonID].Equals(detectedCollider) && detectedCollider.NoInputFocus) {
 					if(detectedCollider.SetInputType(InputType.Mouse)) {
-						detectedColliderDict[mouseButtonID].AddInputPhase(InputPhase.InputFocusOff, true);
+						detectedColliderDict[mouseButtonID].AddInputPhase(InputPhase.FocusOff, true);
 						detectedColliderDict[mouseButtonID] = detectedCollider;
 						detectedColliderDict[mouseButtonID].AddInputPhase(InputPhase.FocusOn, true);
 					}
@@ -449,7 +449,7 @@ public class TraceCollider : MonoBehaviour {
 
 	public void EnableInput() {
 		cameras = _saveCameraData;
-		if( this.camera == null ) {
+		if( cameras == null ) {
 			cameras = NullCameraData;
 		}
 	}

@@ -168,15 +168,20 @@ namespace Trader.Tests
             float end = top + help.text.PixelSize.y / help.text.getWorldUnitsPerScreenPixel() - view;
             Assert.Equal(top, text.localPosition.y);
 
-            // A tap on the bar below the knob pages the text on.
+            // A tap on the bar below the knob pages the text on by a page, one line fewer than the
+            // view holds; a tap above it pages back as far.
+            float line = help.text.characterSize * help.text.lineSpacing;
+            float page = (Mathf.FloorToInt((top - help.scroller.scrollBounds[1].localPosition.y) / line) - 1) * line;
             driver.Run("tap ScrollBar");
             driver.Run("wait 1");
-            float paged = text.localPosition.y;
-            Assert.InRange(paged, top + 1, end - 1);
+            Assert.Equal(top + page, text.localPosition.y, 2);
 
             // The knob dragged far down takes the text to its end and no further.
             driver.Run("drag ScrollKnob 0 -200");
             Assert.Equal(end, text.localPosition.y, 2);
+            driver.Run("tap ScrollBar");
+            driver.Run("wait 1");
+            Assert.Equal(end - page, text.localPosition.y, 2);
 
             // Dragging the text down brings it back towards its start.
             driver.Run("drag ScrollArea 0 -30");

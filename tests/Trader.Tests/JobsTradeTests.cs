@@ -116,6 +116,9 @@ namespace Trader.Tests
             Assert.Equal(most, P.GetQuantityOf(g[1]));
             Assert.Contains(Bar(), screen);
             Assert.Contains(Row(g[1]), screen);
+
+            // A tap on the bar below the knob pages the list three rows on.
+            Assert.EndsWith(" Tools OliveOil Carpets Porcelain Spices Arms ScrollKnob ScrollBar", Play.Buttons(driver.Run("tap ScrollBar")));
         }
 
         [Fact]
