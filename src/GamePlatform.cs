@@ -20,7 +20,7 @@ public enum GamePlatform
     MacAppStore = 1024,
     Amazon = 2048,
     WiiU = 4096,
-    Windows8Universal = 8128,
+    Windows8Universal = 8192,
     SteamPC = 515,
     SteamMac = 517,
     SteamLinux = 521,

@@ -181,7 +181,8 @@ public class Platform : MonoBehaviour
 		else
 		{
 			_authInProgress = false;
-			if(authComplete!=null) authComplete(false);
+			if(authComplete!=null) authComplete(true);
+			LoadAllAchievements();
 		}
 	}
 	

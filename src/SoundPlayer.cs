@@ -150,6 +150,7 @@ public class SoundPlayer : MonoBehaviour
         // the end check.
         clipTime = 0;
 		forceFadeOut = false;
+		pauseTime = -1;
 
 		if ((flags & SoundSystem.SoundPlayFlags.FadeIn) == SoundSystem.SoundPlayFlags.FadeIn)
 		{
@@ -220,16 +221,13 @@ public class SoundPlayer : MonoBehaviour
 	        clipTime = pauseTime;
 	        audioSource.time = pauseTime;
 			audioSource.Play();
+			pauseTime = -1;
 		}
     }
 
     private void ClipFinished(bool sendEvent = true)
 	{
 		if (Debugger.Sound) Debug.Log(string.Format("Clip Finished {0}, sendEvent {1}", ClipName, sendEvent), this);
-		// The event fires before the source stops, so handlers may start a new clip.
-		if (sendEvent)
-			OnSoundPlayerFinished();
-			
 		audioSource.Stop();
 
 		// Unless DontRelease is set, the clip is detached and unloaded, and the player is always
@@ -245,6 +243,10 @@ public class SoundPlayer : MonoBehaviour
 		
 		fadeState = FadeType.None;
 		isPlaying = false;
+
+		// The event fires after the player is released, so handlers may start a new clip.
+		if (sendEvent)
+			OnSoundPlayerFinished();
     }
 
 	/// <summary>
@@ -324,7 +326,7 @@ public class SoundPlayer : MonoBehaviour
 				}
 			}
 		}
-		else if (isPlaying && Time.timeScale > 0)
+		else if (isPlaying && Time.timeScale > 0 && pauseTime < 0)
 		{
 			if (Debugger.Sound) Debug.Log("[SoundPlayer] OnFinished " + ClipName);
 

@@ -89,6 +89,22 @@ namespace Trader.Tests
             string screen = driver.Start(Levels.Splash);
             Assert.StartsWith("level splash\nlevel loading\nlevel menu\n--- menu: MainButtons\n", screen);
             Assert.True(SoundSystem.Instance.MusicPlayer.IsPlayingClip((BelvilorSoundSystem.lastMusicIdx + 1).ToString()));
+            // Paused, the track holds its place and plays on from there when resumed.
+            SoundPlayer music = SoundSystem.Instance.MusicPlayer;
+            string track = music.ClipName;
+            float at = music.audioSource.time;
+            SoundSystem.Instance.PauseAll();
+            driver.Run("wait 1");
+            Assert.Equal(at, music.audioSource.time);
+            SoundSystem.Instance.Resume();
+            driver.Run("wait 1");
+            Assert.True(music.IsPlayingClip(track) && music.audioSource.time > at);
+            // A handler of a track's end may start the next one on the same player.
+            SoundPlayerFinishedEventHandler again = delegate (SoundPlayer source) { source.Play(); };
+            music.SoundPlayerFinished += again;
+            music.ForceStop();
+            music.SoundPlayerFinished -= again;
+            Assert.True(music.IsPlayingClip(track));
             // Nothing saved: no Continue to tap, and the Exit button is not shown on this platform.
             Assert.Equal("  buttons: PlayGames Leaderboards Achievements SignIn NewGame Load Credits Help Language Sound", Play.Buttons(screen));
             Assert.StartsWith("$ tap Continue\nunknown button: Continue\n", driver.Run("tap Continue"));

@@ -232,6 +232,9 @@ namespace Trader.Tests
                 driver.Run("tap SignIn");
                 Assert.True(Platform.Current.Authenticated);
                 Assert.True(Platform.AutoLogin);
+                bool told = false;
+                Platform.Current.Authenticate(ok => told = ok);
+                Assert.True(told);
                 Assert.Contains("[leaderboards] ", driver.Run("tap Leaderboards"));
                 Assert.Contains("[achievements] ", driver.Run("tap Achievements"));
                 driver.Run("wait 2");
