@@ -646,12 +646,12 @@ public class Platform : MonoBehaviour
 		if(Debugger.Platform) Debug.Log("Platform Initialize");
 		if(!_platformInitialized)
 		{
+			_platformInitialized = true;
 			Current.Initialize(null);
 			Load();
 			SetLanguageHint();
 			
 			SoundSystem.Instance.Initialize();
-			_platformInitialized = true;
 		}
 	}
 	
@@ -869,7 +869,7 @@ public class Platform : MonoBehaviour
 			data = stream.ToArray();
 		}
 		
-		Current.WriteFile(ProfileTempPath, data);
+		if(!Current.WriteFile(ProfileTempPath, data)) return;
 		
 		if(Current.IsFileExists(ProfileSavePath))
 			Current.DeleteFile(ProfileSavePath);

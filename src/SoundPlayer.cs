@@ -101,6 +101,8 @@ public class SoundPlayer : MonoBehaviour
 			return SoundSystem.Instance.MusicVolume;
 		if ((flags & SoundSystem.SoundPlayFlags.Sfx) == SoundSystem.SoundPlayFlags.Sfx)
 			return SoundSystem.Instance.SfxVolume;
+		if ((flags & SoundSystem.SoundPlayFlags.Custom) == SoundSystem.SoundPlayFlags.Custom)
+			return 1.0f;
 		else
 			return Volume;
  	}

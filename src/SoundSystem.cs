@@ -411,12 +411,12 @@ public class SoundSystem : MonoBehaviour
     /// </summary>
     void Update()
     {
+        // Both fades share timeNow and lastTime, so they are advanced once a frame for both.
+        lastTime = timeNow;
+        timeNow = Time.realtimeSinceStartup;
+
         if (isMusicFade == true )
         {
-            // Both fades share timeNow and lastTime; when both run, the sfx block sees a near-zero
-            // delta and advances much slower.
-            lastTime = timeNow;
-            timeNow = Time.realtimeSinceStartup;
             musicFadeTime += MyDelta * 2.5f;
     
             musicFade = Mathf.SmoothStep(musicStartFade, musicEndFade, musicFadeTime);
@@ -432,8 +432,6 @@ public class SoundSystem : MonoBehaviour
 
         if (isSfxFade == true)
         {
-            lastTime = timeNow;
-            timeNow = Time.realtimeSinceStartup;
             sfxFadeTime += MyDelta * 2.5f;
 
             sfxFade = Mathf.SmoothStep(sfxStartFade, sfxEndFade, sfxFadeTime);
@@ -559,8 +557,8 @@ public class SoundSystem : MonoBehaviour
 		if(Debugger.Sound)
 			Debug.Log( "[SoundSystem] Play AudioClip: " + clip );
 
-		// The player is taken from the pool before setup; if setup fails it stays in
-		// workingPlayers and null is returned.
+		// The player is taken from the pool before setup; if setup fails it goes back to the
+		// pool and null is returned.
 		SoundPlayer player = GetPlayer();
 		if (player.SetPlayerParams(flags, clip))
 		{
@@ -568,6 +566,7 @@ public class SoundSystem : MonoBehaviour
 			return player;
 		}
 
+		ReleasePlayer(player);
 		return null;
 	}
 
