@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 /// <summary>
 /// Holds the map of places and counts of used routes, visited ports and visited mines; the counts
 /// live only in memory and are not written by SavePlaces.
@@ -144,8 +145,7 @@ public class PlacesManager
 
     /// <summary>
     /// Each row is name, type text, a third field, two floats and a sixth field; the row index
-    /// becomes the place ID. The dot is swapped for a comma before parsing, so the floats depend on
-    /// a culture that uses comma decimals.
+    /// becomes the place ID. The floats are read with dot decimals, whatever the culture.
     /// </summary>
     public void SetDefaultPlaces(string[,] arr)
     {
@@ -153,8 +153,8 @@ public class PlacesManager
 
         for (int i = 0; i < arr.GetLength(0); i++)
         {
-            places.Add(new Place(i, arr[i, 0],getPlaceTypeFromString(arr[i, 1]), float.Parse(arr[i, 3].Replace('.', ',')),
-                                                         float.Parse(arr[i, 4].Replace('.', ',')), arr[i, 5], arr[i, 2]));
+            places.Add(new Place(i, arr[i, 0],getPlaceTypeFromString(arr[i, 1]), float.Parse(arr[i, 3], CultureInfo.InvariantCulture),
+                                                         float.Parse(arr[i, 4], CultureInfo.InvariantCulture), arr[i, 5], arr[i, 2]));
         }
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -127,10 +128,20 @@ namespace Trader.Tests
 
             Assert.Contains(question, driver.Run("tap NewGame"));
             string screen = driver.Run("tap Yes");
-            for (int i = 0; i < 4; i++)
+            // A Swiss player's numbers have dot decimals and no comma.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-CH");
+            try
             {
-                Assert.Contains("--- intro\n", screen);
-                screen = driver.Run("tap Ok");
+                for (int i = 0; i < 4; i++)
+                {
+                    Assert.Contains("--- intro\n", screen);
+                    screen = driver.Run("tap Ok");
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
             }
             Assert.Contains("level game\n", screen);
             Player p = Tm.CurrentPlayer;
