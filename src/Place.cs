@@ -560,6 +560,8 @@ public class Place
         percentage += num3;
         break;
     }
+    // A step past 100 can bounce off both ends; the bounces repeat every 200 points.
+    percentage %= 200;
     if (percentage < 0)
     {
       percentage = 0 - percentage;

@@ -236,6 +236,17 @@ namespace Trader.Tests
             }
             Assert.Equal(0, p.Cash);
             Assert.False(tm.IsGameOver);
+
+            // Prices moved by many days at once stay within their range.
+            for (int i = 0; i < 5; i++)
+            {
+                tm.CurrentPlace.ChangeAllGoodsPrices(40);
+                prices = tm.CurrentPlace.GetPriceList();
+                for (int g = 0; g < prices.GetLength(0); g++)
+                {
+                    Assert.InRange(prices[g, 2], 0, 100);
+                }
+            }
         }
 
         [Fact]
