@@ -86,14 +86,13 @@ public class MarketListItem: MonoBehaviour, IButton
 
     public void Select()
     {
-        lines[0].renderer.sharedMaterial.color = selColor;
+        lines[0].renderer.material.color = selColor;
     }
 
     public void UnSelect(int id)
     {
-        // Even indices get opaque white and odd ones 20% alpha; this writes the shared material,
-        // so other rows using it change too.
-        lines[0].renderer.sharedMaterial.color = ((id & 1) == 0) ? oddColor : evenColor;
+        // Even indices get opaque white and odd ones 20% alpha, on this row's own material.
+        lines[0].renderer.material.color = ((id & 1) == 0) ? oddColor : evenColor;
     }
 
     #region IButton implementation

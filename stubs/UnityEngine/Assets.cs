@@ -74,7 +74,8 @@ public class Renderer : Component
 	public bool enabled { get; set; } = true;
 	public Material sharedMaterial { get { return m_Material; } set { m_Material = value; m_Own = false; } }
 
-	// The first read copies the shared material into one of this renderer's own.
+	// The first read copies the shared material into one of this renderer's own; a material
+	// assigned here is shared like one assigned to sharedMaterial, as in Unity.
 	public Material material
 	{
 		get
@@ -88,7 +89,7 @@ public class Renderer : Component
 			}
 			return m_Material;
 		}
-		set { m_Material = value; m_Own = true; }
+		set { m_Material = value; m_Own = false; }
 	}
 }
 

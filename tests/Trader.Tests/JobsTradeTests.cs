@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 using Xunit;
 using static Trader.Tests.Play;
 
@@ -91,6 +92,10 @@ namespace Trader.Tests
             // the rows above come back when it is dragged down.
             Assert.Contains("unknown button: Porcelain", driver.Run("tap Porcelain"));
             driver.Run("drag " + g[0] + " 0 100");
+            // The drag unselects every row, and each keeps its own stripe: white, then faint.
+            MarketListItem[] rows = TraderGame.Instance.GetDialog<global::Market>((int)GameDialogs.Market).items;
+            Assert.Equal(Color.white, rows[0].lines[0].renderer.sharedMaterial.color);
+            Assert.Equal(new Color(1, 1, 1, 0.2f), rows[1].lines[0].renderer.sharedMaterial.color);
             cash = P.Cash;
             price = TM.GetPrice(Goods.Porcelain);
             screen = Buy(driver, Goods.Porcelain, "1");
