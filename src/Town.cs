@@ -17,6 +17,7 @@ public class Town : MonoBehaviour, IDialog
 	private TraderGame ctrl;
 	private int placeIndex = -1;
 	private int prevPlaceIndex = -1;
+	private PlaceType placeType;
 	
 	#region IDialog implementation
 	public void Initialize(IDialogController ctrl) {
@@ -94,9 +95,9 @@ public class Town : MonoBehaviour, IDialog
 		BelvilorSoundSystem.Instance.StopSfx(SFX.Bazar);
 		BelvilorSoundSystem.Instance.StopSfx(SFX.Karczma);
 		
-		// Uses the index from the previous Show to hide the old scene; the bounds check covers the
-		// initial -1 and mine or ruins places.
-		switch (TraderManager.Instance.CurrentPlace.Type) {
+		// Uses the index and type from the previous Show to hide the old scene; the bounds check
+		// covers the initial -1 and mine or ruins places.
+		switch (placeType) {
 		case PlaceType.City:
 			if (placeIndex > -1 && placeIndex < towns.Length)
 				towns[placeIndex].OnHide();
@@ -127,6 +128,7 @@ public class Town : MonoBehaviour, IDialog
 		// again.
 		prevPlaceIndex = this.placeIndex;
 		placeIndex = this.PlaceIndex;
+		placeType = TraderManager.Instance.CurrentPlace.Type;
 		switch (TraderManager.Instance.CurrentPlace.Type) {
 		case PlaceType.City:
 			towns[placeIndex].Show(placeIndex == prevPlaceIndex);
