@@ -265,6 +265,8 @@ namespace Trader.Tests
             }
             finally
             {
+                // Signed out again, as the tests after this one start.
+                Platform.Current.SignOut();
                 Environment.SetEnvironmentVariable("TRADER_DEVELOPER", null);
             }
         }
