@@ -82,7 +82,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J1_SplashPlaysBothLogosThenLoadingThenTheMenuWithMusic()
+        public void SplashPlaysBothLogosThenLoadingThenTheMenuWithMusic()
         {
             DeleteSaves();
             Driver driver = new Driver();
@@ -112,7 +112,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J2_NewGameOverASaveAsksThenStartsAfreshAndSavesIt()
+        public void NewGameOverASaveAsksThenStartsAfreshAndSavesIt()
         {
             Driver driver = Play.NewGame();
             Travel(driver, Tm.CurrentPlaceConnections[0].targetID);
@@ -152,7 +152,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J3_ContinueLoadsTheGameSavedAfterTheLastTrip()
+        public void ContinueLoadsTheGameSavedAfterTheLastTrip()
         {
             Driver driver = Play.NewGame();
             Travel(driver, Tm.CurrentPlaceConnections[0].targetID);
@@ -180,7 +180,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J4_LoadShowsEachSavedSlotAndLoadsTheChosenOne()
+        public void LoadShowsEachSavedSlotAndLoadsTheChosenOne()
         {
             DeleteSaves();
             Driver driver = Play.NewGame();
@@ -202,7 +202,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J5_ATownAVillageAndAMineShowTheirBarAndBuildings()
+        public void ATownAVillageAndAMineShowTheirBarAndBuildings()
         {
             Driver driver = Play.NewGame();
             // Zin Ta Ka is a town; Miindor a village, with a market only; Naru Sen a mine to search.
@@ -218,7 +218,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J6_TravelShowsThePlaceAndFarePaysMovesAndChangesPricesButNotWithoutTheFare()
+        public void TravelShowsThePlaceAndFarePaysMovesAndChangesPricesButNotWithoutTheFare()
         {
             try
             {
@@ -281,7 +281,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J7_BackButtonEscapeAndTheCurrentPlaceLeaveTheMapForTheTown()
+        public void BackButtonEscapeAndTheCurrentPlaceLeaveTheMapForTheTown()
         {
             Driver driver = Play.NewGame();
             string bar = Bar();
@@ -295,7 +295,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J22_SaveAndExitWritesTheAutosaveAndReturnsToTheMenu()
+        public void SaveAndExitWritesTheAutosaveAndReturnsToTheMenu()
         {
             Driver driver = Play.NewGame();
             // Bought after the last autosave: only Save and exit keeps it.
@@ -317,7 +317,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J25_MoneyWinsAndAStuckTraderLosesEachWithStatisticsAndScore()
+        public void MoneyWinsAndAStuckTraderLosesEachWithStatisticsAndScore()
         {
             ISocialPlatform social = Social.Active;
             Social.Active = new Local();
@@ -376,7 +376,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J32_EscapeInTheMenuQuitsButNotInADialogOrTheGame()
+        public void EscapeInTheMenuQuitsButNotInADialogOrTheGame()
         {
             Driver driver = Play.NewGame();
             string town = driver.Run("key Escape");
