@@ -74,7 +74,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J27_ChosenLanguageShowsItsFlagAndEveryMenuTextInIt()
+        public void ChosenLanguageShowsItsFlagAndEveryMenuTextInIt()
         {
             Driver driver = Menu();
             string slotBefore = string.Format(Localization.current["M_SlotX"], 1);
@@ -123,7 +123,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J28_SoundButtonMutesAndTheSettingIsKeptInThePrefs()
+        public void SoundButtonMutesAndTheSettingIsKeptInThePrefs()
         {
             Driver driver = Menu();
             try
@@ -154,7 +154,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J29_HelpScrollsByBarKnobAndDragWithinItsEnds()
+        public void HelpScrollsByBarKnobAndDragWithinItsEnds()
         {
             Driver driver = Menu();
             string screen = driver.Run("tap Help");
@@ -194,7 +194,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J30_CreditsShowTheirTextAndCloseByBackOrEscape()
+        public void CreditsShowTheirTextAndCloseByBackOrEscape()
         {
             Driver driver = Menu();
             string screen = driver.Run("tap Credits");
@@ -207,7 +207,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J31_SignInWidgetBoardsAndTheBannerOfAFinishedAchievement()
+        public void SignInWidgetBoardsAndTheBannerOfAFinishedAchievement()
         {
             Environment.SetEnvironmentVariable("TRADER_DEVELOPER", "1");
             try
@@ -272,7 +272,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void D1_ConsoleCommandsChangeAndReportTheGame()
+        public void ConsoleCommandsChangeAndReportTheGame()
         {
             Environment.SetEnvironmentVariable("TRADER_DEVELOPER", "1");
             try
@@ -342,7 +342,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void D2_KeysLogTheProjectionAndTheScriptsThatUpdate()
+        public void KeysLogTheProjectionAndTheScriptsThatUpdate()
         {
             Driver driver = Play.NewGame();
             Assert.StartsWith(Camera.main.projectionMatrix.ToString(), Logged(driver, "key Alpha1"));
