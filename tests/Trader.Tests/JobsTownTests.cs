@@ -7,7 +7,7 @@ using static Trader.Tests.Play;
 namespace Trader.Tests
 {
     /// <summary>
-    /// Jobs J18-J21, J23, J24 and J26 played from the start: quests, the quest log, saving to a
+    /// The town's jobs played from the start: quests, the quest log, saving to a
     /// slot, the statistics, a new title, the tutorial hints and the full version's path, each by
     /// taps as a player would, with the texts the game computes from its state.
     /// </summary>
@@ -76,7 +76,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J18_AnOfferIsDeclinedAnotherAcceptedAndItsChainPaysAtTheEnd()
+        public void AnOfferIsDeclinedAnotherAcceptedAndItsChainPaysAtTheEnd()
         {
             Driver driver = Play.NewGame();
             TraderManager tm = TraderManager.Instance;
@@ -137,7 +137,7 @@ namespace Trader.Tests
         /// not offered again.
         /// </summary>
         [Fact]
-        public void J18_OffersNeedFewerThanThreeActiveScaleWithCartsAndSkipRefusals()
+        public void OffersNeedFewerThanThreeActiveScaleWithCartsAndSkipRefusals()
         {
             Play.NewGame();
             TraderManager tm = TraderManager.Instance;
@@ -184,7 +184,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J19_TheQuestLogListsEveryActiveQuest()
+        public void TheQuestLogListsEveryActiveQuest()
         {
             Driver driver = Play.NewGame();
             TraderManager tm = TraderManager.Instance;
@@ -235,7 +235,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J20_EmptySlotsSaveAtOnceAUsedSlotAsksFirst()
+        public void EmptySlotsSaveAtOnceAUsedSlotAsksFirst()
         {
             Driver driver = Play.NewGame();
             TraderManager tm = TraderManager.Instance;
@@ -275,7 +275,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J21_StatisticsShowThePlayerAndTheValueOfCashAndGoods()
+        public void StatisticsShowThePlayerAndTheValueOfCashAndGoods()
         {
             Driver driver = Play.NewGame();
             TraderManager tm = TraderManager.Instance;
@@ -298,7 +298,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J23_ANewTitleShowsOnceWhenTheTownIsNextEntered()
+        public void ANewTitleShowsOnceWhenTheTownIsNextEntered()
         {
             Driver driver = Play.NewGame();
             TraderManager tm = TraderManager.Instance;
@@ -324,7 +324,7 @@ namespace Trader.Tests
         /// has been opened, and none again.
         /// </summary>
         [Fact]
-        public void J24_EachTutorialHintShowsOnce()
+        public void EachTutorialHintShowsOnce()
         {
             Driver driver = Play.NewGame();
             TraderManager tm = TraderManager.Instance;
@@ -363,7 +363,7 @@ namespace Trader.Tests
         /// button and a title beyond the first never leads to the buy-the-full-version popup.
         /// </summary>
         [Fact]
-        public void J26_TheFullVersionNeverShowsTheDemoLimit()
+        public void TheFullVersionNeverShowsTheDemoLimit()
         {
             Assert.False(Platform.IsDemo);
             Driver driver = new Driver();
