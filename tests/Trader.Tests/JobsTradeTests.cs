@@ -6,7 +6,7 @@ using static Trader.Tests.Play;
 namespace Trader.Tests
 {
     /// <summary>
-    /// Jobs J8-J17 played from the start: the market, the exchange, the tavern and digging in a
+    /// The trade jobs played from the start: the market, the exchange, the tavern and digging in a
     /// mine, each by taps as a player would, with the numbers the game computes from its state.
     /// </summary>
     [Collection("Game")]
@@ -74,7 +74,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J8_BuyTwoGoods_TheKeypadStopsAtWhatCashAndLoadAllow()
+        public void BuyTwoGoods_TheKeypadStopsAtWhatCashAndLoadAllow()
         {
             Driver driver = Play.NewGame();
             Enter(driver, "Market");
@@ -127,7 +127,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J9_SellTwoGoods_ThePriceIsTheSellPriceAndTheLastUnitClearsTheAverage()
+        public void SellTwoGoods_ThePriceIsTheSellPriceAndTheLastUnitClearsTheAverage()
         {
             Driver driver = Play.NewGame();
             Enter(driver, "Market");
@@ -158,7 +158,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J10_MoreThanTheStock_OffersTheRest_ThenNoneIsLeft()
+        public void MoreThanTheStock_OffersTheRest_ThenNoneIsLeft()
         {
             Driver driver = Play.NewGame();
             Enter(driver, "Market");
@@ -190,7 +190,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J11_SellDiamonds_AllAtTheExchangePrice_ThenNoneLeft()
+        public void SellDiamonds_AllAtTheExchangePrice_ThenNoneLeft()
         {
             Driver driver = Play.NewGame();
             Tap(driver, "Cantor");
@@ -211,7 +211,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J12_BuyACart_NeedsAManForEachCartAndTheGold()
+        public void BuyACart_NeedsAManForEachCartAndTheGold()
         {
             Driver driver = Play.NewGame();
             Tap(driver, "Cantor");
@@ -237,7 +237,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J13_SellACart_NeverTheLastOneNorTheOnesTheLoadNeeds()
+        public void SellACart_NeverTheLastOneNorTheOnesTheLoadNeeds()
         {
             Driver driver = Play.NewGame();
             P.AddPeople(2);
@@ -265,7 +265,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J14_HireMen_AsManyAsTheCashPays_AndTheQuestionComesBack()
+        public void HireMen_AsManyAsTheCashPays_AndTheQuestionComesBack()
         {
             Driver driver = Play.NewGame();
             Enter(driver, "Tavern");
@@ -295,7 +295,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J15_FireMen_NeverTheLastManNorACartsDriver()
+        public void FireMen_NeverTheLastManNorACartsDriver()
         {
             Driver driver = Play.NewGame();
             Enter(driver, "Tavern");
@@ -319,7 +319,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J16_DrinksForPatrons_NewsAMapAndATip_ThenTheyAreDrunk()
+        public void DrinksForPatrons_NewsAMapAndATip_ThenTheyAreDrunk()
         {
             Driver driver = Play.NewGame();
             Enter(driver, "Tavern");
@@ -380,7 +380,7 @@ namespace Trader.Tests
         }
 
         [Fact]
-        public void J17_DigInAMine_FindsAfterTravels_TheJumpsRule_AndAMapFindsMore()
+        public void DigInAMine_FindsAfterTravels_TheJumpsRule_AndAMapFindsMore()
         {
             Driver driver = Play.NewGame();
             int home = TM.CurrentPlaceId, mine = -1;
