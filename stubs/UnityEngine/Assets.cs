@@ -207,8 +207,6 @@ public class TextAsset : Object
 	public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
 	internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 
-	public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
-
 	// UTF-8, byte order mark left out.
 	public string text
 	{

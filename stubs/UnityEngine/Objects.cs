@@ -229,12 +229,6 @@ public sealed class GameObject : Object
 		return result.ToArray();
 	}
 
-	public T GetComponentInChildren<T>() where T : Component
-	{
-		T[] found = GetComponentsInChildren<T>(false);
-		return found.Length > 0 ? found[0] : null;
-	}
-
 	static void Collect<T>(Transform t, bool includeInactive, List<T> result) where T : Component
 	{
 		if (!includeInactive && !t.m_GameObject.activeInHierarchy) return;
@@ -286,7 +280,6 @@ public class Component : Object
 	public T[] GetComponents<T>() where T : Component { return m_GameObject.GetComponents<T>(); }
 	public T[] GetComponentsInChildren<T>() where T : Component { return m_GameObject.GetComponentsInChildren<T>(false); }
 	public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-	public T GetComponentInChildren<T>() where T : Component { return m_GameObject.GetComponentInChildren<T>(); }
 
 	internal virtual bool IsEnabled { get { return true; } }
 	internal virtual void OnAwake() { }
