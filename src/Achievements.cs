@@ -29,7 +29,7 @@ public class Achievements {
         return this.achievments[index];
       }
     }
-    return (Achievements.Achievement) null;
+    return null;
   }
 
   public void SetDefaults()
@@ -38,7 +38,7 @@ public class Achievements {
     // FinishAchievment relies on.
     this.achievments = new List<Achievements.Achievement>();
     for (int index = 0; index < TraderGlobals.Instance.achievments.Length; ++index)
-      this.achievments.Add(new Achievements.Achievement(index, (byte) 0));
+      this.achievments.Add(new Achievements.Achievement(index, 0));
   }
 
   private bool HasAchievementToShow()
@@ -100,7 +100,7 @@ public class Achievements {
     {
       get
       {
-        return (int) this.status % 2 == 1;
+        return this.status % 2 == 1;
       }
     }
 
@@ -108,7 +108,7 @@ public class Achievements {
     {
       get
       {
-        return ((int) this.status & 2) == 2;
+        return (this.status & 2) == 2;
       }
     }
 
@@ -124,19 +124,19 @@ public class Achievements {
     {
       get
       {
-        return TraderManager.Instance.GetString(string.Format("A_{0}", (object) this.id));
+        return TraderManager.Instance.GetString(string.Format("A_{0}", this.id));
       }
     }
 
     public void SetFinished()
     {
-      this.status |= (byte) 2;
+      this.status |= 2;
     }
 
     public void SetFinishedAndShown()
     {
       // Sets both bits at once, so a shown achievement is always also finished.
-      this.status |= (byte) 3;
+      this.status |= 3;
     }
 
     public void WriteAchievement(BinaryWriter writer)
