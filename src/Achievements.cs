@@ -64,8 +64,8 @@ public class Achievements {
   public void ReadAchievements(BinaryReader reader)
   {
     this.achievments = new List<Achievements.Achievement>();
-    int num = reader.ReadInt32();
-    for (int index = 0; index < num; ++index)
+    int count = reader.ReadInt32();
+    for (int index = 0; index < count; ++index)
       this.achievments.Add(Achievements.Achievement.ReadAchievement(reader));
     hasAchievmentToShow = this.HasAchievementToShow();
   }
