@@ -278,7 +278,7 @@ public class Platform : MonoBehaviour
 		bool reported = false;
 		if(state)
 		{
-			Social.ReportProgress(achievements[(int)achievement].id, (double)progress, achievementSendComplete);
+			Social.ReportProgress(achievements[(int)achievement].id, progress, achievementSendComplete);
 			reported = true;
 		}
 		
