@@ -877,7 +877,7 @@ public class Platform : MonoBehaviour
 	}
 	#endregion
     #region Achievements
-    public static AchFlags[] _localAchievements = new AchFlags[16] ;
+    public static AchFlags[] _localAchievements = new AchFlags[PlatformConstants.ACHIEVEMENT_COUNT] ;
 	
 	public static void SetAchFinished( int id )
 	{
