@@ -849,7 +849,7 @@ public class Platform : MonoBehaviour
 	
 	private static void CommitPrefs()
 	{
-		string separator = System.IO.Path.GetDirectoryName(ProfileTempPath);
+		string directory = System.IO.Path.GetDirectoryName(ProfileTempPath);
 		byte[] data = null;
 		using(MemoryStream stream = new MemoryStream())
 		{
