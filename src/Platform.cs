@@ -881,8 +881,8 @@ public class Platform : MonoBehaviour
 	
 	public static void SetAchFinished( int id )
 	{
-		ref AchFlags a = ref _localAchievements[id];
-		a = a | AchFlags.Finished;
+		ref AchFlags achFlags = ref _localAchievements[id];
+		achFlags = achFlags | AchFlags.Finished;
 		
 		hasAchievement = HasAchievementToShow();
 		
@@ -891,8 +891,8 @@ public class Platform : MonoBehaviour
 	
 	public static void SetAchShown( int id )
 	{
-		ref AchFlags a = ref _localAchievements[id];
-		a = a | AchFlags.Shown;
+		ref AchFlags achFlags = ref _localAchievements[id];
+		achFlags = achFlags | AchFlags.Shown;
 		
 		hasAchievement = HasAchievementToShow();
 	}
