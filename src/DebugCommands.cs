@@ -428,8 +428,8 @@ public class DebugCommands : MonoBehaviour
             }
             // Queries the active platform for every achievement, so output depends on what that
             // platform reports.
-            var platform = Platform.Current.GetAchievement(ach);
-            if (platform.achieved) {
+            var achievement = Platform.Current.GetAchievement(ach);
+            if (achievement.achieved) {
                 strigBuilder.Append("\n" + ach.ToString());
             }
 
