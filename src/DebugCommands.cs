@@ -238,8 +238,7 @@ public class DebugCommands : MonoBehaviour
 					}
 				}
 
-				string str = string.Format("Current [{0}]: {1}", good.ToString(), TraderManager.Instance.CurrentPlayer.GetQuantityOf(good));
-				return str;
+				return string.Format("Current [{0}]: {1}", good.ToString(), TraderManager.Instance.CurrentPlayer.GetQuantityOf(good));
 
 			}
 			catch {
