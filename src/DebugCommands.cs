@@ -389,38 +389,38 @@ public class DebugCommands : MonoBehaviour
 
     public object ListGoods(params string[] args)
     {
-        var strigBuilder = new StringBuilder();
+        var stringBuilder = new StringBuilder();
         int i = 0;
         foreach (Goods good in Enum.GetValues(typeof(Goods))) {
             if (i > 0) {
-                strigBuilder.Append("\n");
+                stringBuilder.Append("\n");
             }
             i++;
             // Numbering starts at 1 here, whereas the achievements list starts at 0.
-            strigBuilder.Append("(" + i + ") ");
-            strigBuilder.Append(good.ToString());
+            stringBuilder.Append("(" + i + ") ");
+            stringBuilder.Append(good.ToString());
 
         }
-        return strigBuilder.ToString();
+        return stringBuilder.ToString();
     }
 
     public object ListAchievements(params string[] args)
     {
-        var strigBuilder = new StringBuilder();
+        var stringBuilder = new StringBuilder();
         int i = 0;
-        strigBuilder.Append("All achievements possible in game:\n");
+        stringBuilder.Append("All achievements possible in game:\n");
         foreach (AchievementID ach in Enum.GetValues(typeof(AchievementID))) {
             // Last is skipped in both passes, so it is not treated as a real achievement.
             if (ach == AchievementID.Last) {
                 continue;
             }
-            strigBuilder.Append("\n");
+            stringBuilder.Append("\n");
 
-            strigBuilder.Append("(" + i + ") ");
-            strigBuilder.Append(ach.ToString());
+            stringBuilder.Append("(" + i + ") ");
+            stringBuilder.Append(ach.ToString());
             i++;
         }
-        strigBuilder.Append("\n\nPlayer achievements:\n");
+        stringBuilder.Append("\n\nPlayer achievements:\n");
         foreach (AchievementID ach in Enum.GetValues(typeof(AchievementID))) {
             if (ach == AchievementID.Last) {
                 continue;
@@ -429,11 +429,11 @@ public class DebugCommands : MonoBehaviour
             // platform reports.
             var achievement = Platform.Current.GetAchievement(ach);
             if (achievement.achieved) {
-                strigBuilder.Append("\n" + ach.ToString());
+                stringBuilder.Append("\n" + ach.ToString());
             }
 
         }
-        return strigBuilder.ToString();
+        return stringBuilder.ToString();
     }
 
     object SetLeaderboardScore(params string[] args) {
