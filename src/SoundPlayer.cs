@@ -339,24 +339,24 @@ public class SoundPlayer : MonoBehaviour
 	// Fade control
 	public FadeType FadeState { get { return fadeState; } }
 
-	public void FadeIn(float lenght)
+	public void FadeIn(float length)
 	{
 		if (Debugger.Sound) Debug.Log("[SoundPlayer] FadeIn " + clip.name);
 		
 		fadeState = FadeType.FadeIn;
-		fadingTime = lenght;
+		fadingTime = length;
 		fadeCurrTime = 0;
 		
 		AdjustVolume(0);
 		timeNow = Time.realtimeSinceStartup;
 	}
 	
-	public void FadeOut(float lenght)
+	public void FadeOut(float length)
 	{
 		if (Debugger.Sound) Debug.Log("[SoundPlayer] FadeOut " + clip.name);
 
 		fadeState = FadeType.FadeOut;
-		fadingTime = lenght;
+		fadingTime = length;
 		fadeCurrTime = 0;
 		AdjustVolume(1);
         timeNow = Time.realtimeSinceStartup;
