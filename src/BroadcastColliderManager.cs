@@ -26,7 +26,7 @@ public class BroadcastColliderManager : MonoBehaviour
             {
                 // Reuses a manager already in the scene before creating one; either way the list
                 // is initialised on first access only.
-                instance = (BroadcastColliderManager)FindObjectOfType<BroadcastColliderManager>();
+                instance = FindObjectOfType<BroadcastColliderManager>();
 
                 if (instance == null)
                 {
