@@ -34,13 +34,13 @@ public class BroadcastColliderManager : MonoBehaviour
                     instance = obj.AddComponent<BroadcastColliderManager>();
                 }
 
-                instance.Intialize();
+                instance.Initialize();
             }
             return instance;
         }
     }
 
-    void Intialize()
+    void Initialize()
     {
         broadcastList = new System.Collections.Generic.List<BroadcastCollider>();
         // Survives scene loads, so colliders from unloaded scenes stay listed unless they are
