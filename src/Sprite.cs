@@ -245,11 +245,8 @@ public class Sprite : MonoBehaviour
             //Stores temporally the width of the new frame.
             float width2 = spriteAsset.frames[frameIdx].textureRect.width;
 
-            //Convert the frame width to a new size value.
-            float size = sizePercent * (width1 / width2);
-
             //Update the sprite size according to the new frame width.
-            sizePercent = size;
+            sizePercent *= width1 / width2;
         }
 
         //Change the sprite frame in the editor.
