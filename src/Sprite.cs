@@ -240,13 +240,13 @@ public class Sprite : MonoBehaviour
         if (keepScale)
         {
             //Stores temporally the width of the frame.
-            float width1 = frame.textureRect.width;
+            float oldWidth = frame.textureRect.width;
 
             //Stores temporally the width of the new frame.
             float width2 = spriteAsset.frames[frameIdx].textureRect.width;
 
             //Update the sprite size according to the new frame width.
-            sizePercent *= width1 / width2;
+            sizePercent *= oldWidth / width2;
         }
 
         //Change the sprite frame in the editor.
