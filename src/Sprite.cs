@@ -243,10 +243,10 @@ public class Sprite : MonoBehaviour
             float oldWidth = frame.textureRect.width;
 
             //Stores temporally the width of the new frame.
-            float width2 = spriteAsset.frames[frameIdx].textureRect.width;
+            float newWidth = spriteAsset.frames[frameIdx].textureRect.width;
 
             //Update the sprite size according to the new frame width.
-            sizePercent *= oldWidth / width2;
+            sizePercent *= oldWidth / newWidth;
         }
 
         //Change the sprite frame in the editor.
