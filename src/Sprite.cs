@@ -231,7 +231,7 @@ public class Sprite : MonoBehaviour
 		}
 
         //Stores temporally the pivot.
-        Vector3 pivott = pivot;
+        Vector3 savedPivot = pivot;
 
         //Update the pivot to the center of the quad for a better interaction calculus.
         UpdatePivot_Value(Vector3.zero, true);
@@ -253,7 +253,7 @@ public class Sprite : MonoBehaviour
         ChangeFrameIdEditorNow(frameIdx, keepPosition, force, keepScale);
 
         //Updates the pivot to the last valor set.
-        UpdatePivot_Value(pivott, true);
+        UpdatePivot_Value(savedPivot, true);
 
         spriteFrameName = frame.name;
     }
@@ -304,7 +304,7 @@ public class Sprite : MonoBehaviour
     public void ChangeFrame2(int frameIdx)
     {
         //Store the actual sprite pivot.
-        Vector3 pivott = pivot;
+        Vector3 savedPivot = pivot;
 
         //Update the pivot.
         UpdatePivot_Value2(Vector3.zero, true);
@@ -313,7 +313,7 @@ public class Sprite : MonoBehaviour
         ChangeFrame(frameIdx, true, false);
 
         //Revert the sprite pivot.
-        UpdatePivot_Value2(pivott, true);
+        UpdatePivot_Value2(savedPivot, true);
 
         spriteFrameName = frame.name;
     }
@@ -335,7 +335,7 @@ public class Sprite : MonoBehaviour
         }
 
         //Store the actual sprite pivot.
-        Vector3 pivott = pivot;
+        Vector3 savedPivot = pivot;
 
         //Updates the pivot.
         UpdatePivot_Value2(Vector3.zero, true);
@@ -349,7 +349,7 @@ public class Sprite : MonoBehaviour
         mesh.RecalculateNormals();
 
         //Revert the sprite pivot.
-        UpdatePivot_Value2(pivott, true);
+        UpdatePivot_Value2(savedPivot, true);
     }
 
     //Apply to the sprite a frame with specific index.
