@@ -14,8 +14,8 @@ public class Loading : MonoBehaviour {
         
         // Here 1 means an empty bar. The value counts down as loading runs, so a progress of 0.4
         // is drawn as 0.6.
-        float progres = 1f;
-        spriteIcon.progressBar[3] = progres;
+        float progress = 1f;
+        spriteIcon.progressBar[3] = progress;
 
         yield return new WaitForSeconds(0.1f);
         
@@ -32,14 +32,14 @@ public class Loading : MonoBehaviour {
         asyncLoad = Application.LoadLevelAsync(sceneName);
         
         do {
-            progres = 1f - asyncLoad.progress;
-            spriteIcon.ProgressBar(Sprite.ProgressDirection.Bottom, progres);
+            progress = 1f - asyncLoad.progress;
+            spriteIcon.ProgressBar(Sprite.ProgressDirection.Bottom, progress);
             
             yield return null;
         } while (!asyncLoad.isDone);
         
-        progres = 0f;
-        spriteIcon.progressBar[3] = progres;
+        progress = 0f;
+        spriteIcon.progressBar[3] = progress;
         
     }
 }
