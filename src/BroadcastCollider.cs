@@ -40,7 +40,7 @@ public class BroadcastCollider : MonoBehaviour
     public bool RigidbodyFreezeRotation = true;
     
     private InputType inputType = InputType.None;
-    private Vector3 mousePostion = Vector3.zero;
+    private Vector3 mousePosition = Vector3.zero;
     public int ID = 0;
     private Vector3 colliderScreenPosition = Vector3.zero;
     private Vector3 colliderScreenOffset = Vector3.zero;
