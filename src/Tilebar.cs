@@ -13,13 +13,13 @@ public class Tilebar : MonoBehaviour
 	}
 	
 	public void Setup(int day, string townName, int money) {
-		texts[0].Text = string.Format(Localization.current["M_Day:X"], day);
-		texts[1].Text = townName;
+		texts[(int)TilebarSprite.Date].Text = string.Format(Localization.current["M_Day:X"], day);
+		texts[(int)TilebarSprite.Name].Text = townName;
 		UpdateCash(money);
 	}
 	
 	public void UpdateCash(int cash) {
-		texts[2].Text = cash.ToString();
+		texts[(int)TilebarSprite.Cash].Text = cash.ToString();
 	}
 	
 	public void UpdateGUI() {
