@@ -106,8 +106,8 @@ public class WaterOptions : MonoBehaviour {
     /// </summary>
     public void AddWater(string name, int index)
     {
-        int ii = name.LastIndexOf("lezka") + "lezka".Length;
-        string arg = name[ii].ToString();
+        int digitIndex = name.LastIndexOf("lezka") + "lezka".Length;
+        string arg = name[digitIndex].ToString();
         int i = 0;
         try
         {
