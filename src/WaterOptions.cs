@@ -107,15 +107,15 @@ public class WaterOptions : MonoBehaviour {
     public void AddWater(string name, int index)
     {
         int digitIndex = name.LastIndexOf("lezka") + "lezka".Length;
-        string arg = name[digitIndex].ToString();
+        string digit = name[digitIndex].ToString();
         int i = 0;
         try
         {
-            i = int.Parse(arg) - 1;
+            i = int.Parse(digit) - 1;
         }
         catch (System.Exception)
         {
-            Debug.Log(string.Format("Parse error: \"{0}\" , name {1}, index {2}", arg, name, index));
+            Debug.Log(string.Format("Parse error: \"{0}\" , name {1}, index {2}", digit, name, index));
         }
         waterType.Add(i);
         waterMeshIndex.Add(index);
