@@ -108,16 +108,16 @@ public class WaterOptions : MonoBehaviour {
     {
         int digitIndex = name.LastIndexOf("lezka") + "lezka".Length;
         string digit = name[digitIndex].ToString();
-        int i = 0;
+        int type = 0;
         try
         {
-            i = int.Parse(digit) - 1;
+            type = int.Parse(digit) - 1;
         }
         catch (System.Exception)
         {
             Debug.Log(string.Format("Parse error: \"{0}\" , name {1}, index {2}", digit, name, index));
         }
-        waterType.Add(i);
+        waterType.Add(type);
         waterMeshIndex.Add(index);
     }
 }
