@@ -88,8 +88,8 @@ public class WaterOptions : MonoBehaviour {
     {
         // Reads the single character after the last "lezka" in the name as a 1-based type number,
         // so only digits 1 to 9 map to a slot; a missing match or non-digit throws.
-        int i = name.LastIndexOf("lezka") + "lezka".Length;
-        int j = int.Parse(name[i].ToString()) - 1;
+        int digitIndex = name.LastIndexOf("lezka") + "lezka".Length;
+        int j = int.Parse(name[digitIndex].ToString()) - 1;
 
         // The first frame list registered for a type wins; later calls for the same type are
         // ignored.
