@@ -89,14 +89,14 @@ public class WaterOptions : MonoBehaviour {
         // Reads the single character after the last "lezka" in the name as a 1-based type number,
         // so only digits 1 to 9 map to a slot; a missing match or non-digit throws.
         int digitIndex = name.LastIndexOf("lezka") + "lezka".Length;
-        int j = int.Parse(name[digitIndex].ToString()) - 1;
+        int type = int.Parse(name[digitIndex].ToString()) - 1;
 
         // The first frame list registered for a type wins; later calls for the same type are
         // ignored.
-        if (waterFrames[j] == null)
+        if (waterFrames[type] == null)
         {
-            waterFrames[j] = new frames();
-            waterFrames[j].frame = frames;
+            waterFrames[type] = new frames();
+            waterFrames[type].frame = frames;
         }
     }
 
