@@ -357,20 +357,20 @@ public class Place
   /// </summary>
   public void SetPricePercentage(Goods g)
   {
-    int num1;
-    int num2;
+    int min;
+    int max;
     if (g == Goods.Diamonds)
     {
-      num1 = 50;
-      num2 = 150;
+      min = 50;
+      max = 150;
     }
     else
     {
-      num1 = TraderManager.Instance.GetMinPrice(g);
-      num2 = TraderManager.Instance.GetMaxPrice(g);
+      min = TraderManager.Instance.GetMinPrice(g);
+      max = TraderManager.Instance.GetMaxPrice(g);
     }
-    int num3 = Mathf.FloorToInt(100f * (float)(GetPrice(g) - num1) / (float)(num2 - num1));
-    SetPercentage(g, num3);
+    int percentage = Mathf.FloorToInt(100f * (float)(GetPrice(g) - min) / (float)(max - min));
+    SetPercentage(g, percentage);
   }
 
   private int GetAvailability(Goods g)
@@ -380,23 +380,23 @@ public class Place
 
   public bool isGoodAvailable(Goods g, Player player)
   {
-    bool flag;
+    bool unavailable;
     switch (this.type)
     {
       case PlaceType.Village:
         // Villages never sell goods at index 5 and above; other goods need the required level.
         // Mines and ruins sell nothing.
-        flag = (int) g >= 5 || player.Level < this.GetAvailability(g);
+        unavailable = (int) g >= 5 || player.Level < this.GetAvailability(g);
         break;
       case PlaceType.City:
       case PlaceType.Port:
-        flag = player.Level < this.GetAvailability(g);
+        unavailable = player.Level < this.GetAvailability(g);
         break;
       default:
-        flag = true;
+        unavailable = true;
         break;
     }
-    return !flag;
+    return !unavailable;
   }
 
   public bool isGoodAvailablePerPlayerLevel(Goods g, Player player)
@@ -532,32 +532,32 @@ public class Place
   //Set & Change Data
   public void ChangePriceGood(Goods g, int currentDay)
   {
-    int num1;
-    int num2;
+    int max;
+    int min;
     int percentage = GetPricePercentage(g);
-    int num3 = currentDay * (TraderManager.r.Next(0, 6));
+    int step = currentDay * (TraderManager.r.Next(0, 6));
     if (g == Goods.Diamonds)
     {
-      num1 = 150;
-      num2 = 50;
+      max = 150;
+      min = 50;
     }
     else
     {
-      num1 = TraderManager.Instance.GetMaxPrice(g);
-      num2 = TraderManager.Instance.GetMinPrice(g);
+      max = TraderManager.Instance.GetMaxPrice(g);
+      min = TraderManager.Instance.GetMinPrice(g);
       // Unlike RandomizePrice, the village halving here applies only to goods above index 4.
       if (this.type == PlaceType.Village && (int) g > 4)
-        num1 /= 2;
-      if (num1 < num2)
-        num1 = num2;
+        max /= 2;
+      if (max < min)
+        max = min;
     }
     switch (this.GetTrend(g))
     {
       case -1:
-        percentage -= num3;
+        percentage -= step;
         break;
       case 1:
-        percentage += num3;
+        percentage += step;
         break;
     }
     // A step past 100 can bounce off both ends; the bounces repeat every 200 points.
@@ -573,7 +573,7 @@ public class Place
       this.SetTrend(g, -1);
     }
     // Maps percentage back to price, e.g. 40% between 20 and 70 gives 40.
-    int price = num2 + Mathf.FloorToInt((float) percentage * (float) (num1 - num2) / 100f);
+    int price = min + Mathf.FloorToInt((float) percentage * (float) (max - min) / 100f);
     this.SetPrice(g, price);
     this.SetPercentage(g, percentage);
   }
@@ -586,7 +586,7 @@ public class Place
   {
     mapUsed = false;
     foundAny = false;
-    int num = 1;
+    int diamonds = 1;
     if (TraderManager.Instance.CurrentPlayer.Jumps < 10)
     {
       if (p.LastSearch == p.CurrentPlaceId)
@@ -605,26 +605,26 @@ public class Place
         p.RemoveMaps(1);
         mapUsed = true;
         // A map adds 0 to 2*People-1 extra; Next throws for a negative bound.
-        num += TraderManager.r.Next(p.People * 2);
+        diamonds += TraderManager.r.Next(p.People * 2);
       }
-      num += TraderManager.r.Next(p.People * 3);
+      diamonds += TraderManager.r.Next(p.People * 3);
     }
     else
-      num = 0;
+      diamonds = 0;
     // Jumps reset only after a real dig.
     TraderManager.Instance.CurrentPlayer.ResetJumps();
     p.LastSearch = p.CurrentPlaceId;
-    foundAny = num > 0;
-    switch (num)
+    foundAny = diamonds > 0;
+    switch (diamonds)
     {
       case 0:
         return TraderManager.Instance.GetString(type == PlaceType.Mine ? "M_MineNothing" : "M_RuinNothing");
       case 1:
-        TraderManager.Instance.AddDiamonds(num);
+        TraderManager.Instance.AddDiamonds(diamonds);
         return string.Format(TraderManager.Instance.GetString(type == PlaceType.Mine ? "M_MineFound1/X" : "M_RuinFound1/X"), (object)TraderManager.Instance.CurrentPlayer.AmountOfDiamonds);
       default:
-        TraderManager.Instance.AddDiamonds(num);
-        return string.Format(TraderManager.Instance.GetString(type == PlaceType.Mine ? "M_MineFoundX/X" : "M_RuinFoundX/X"), (object)num, (object)TraderManager.Instance.CurrentPlayer.AmountOfDiamonds);
+        TraderManager.Instance.AddDiamonds(diamonds);
+        return string.Format(TraderManager.Instance.GetString(type == PlaceType.Mine ? "M_MineFoundX/X" : "M_RuinFoundX/X"), (object)diamonds, (object)TraderManager.Instance.CurrentPlayer.AmountOfDiamonds);
     }
   }
 
@@ -688,13 +688,13 @@ public class Place
   /// </summary>
   public int GetCheapestTravelCost()
   {
-    int num = TraderManager.Instance.GetTravelCost(this.id, this.connections[0].targetID);
+    int cheapest = TraderManager.Instance.GetTravelCost(this.id, this.connections[0].targetID);
     for (int index = 1; index < this.connections.Count; ++index)
     {
-      if (TraderManager.Instance.GetTravelCost(this.id, this.connections[index].targetID) < num)
-        num = TraderManager.Instance.GetTravelCost(this.id, this.connections[index].targetID);
+      if (TraderManager.Instance.GetTravelCost(this.id, this.connections[index].targetID) < cheapest)
+        cheapest = TraderManager.Instance.GetTravelCost(this.id, this.connections[index].targetID);
     }
-    return num;
+    return cheapest;
   }
 
   public bool HasDiamonds()
