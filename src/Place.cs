@@ -302,7 +302,7 @@ public class Place
         this.prices[(int) this.usedOffersList[index].good, 1] = 1;
       }
     }
-    this.usedOffersList = (List<SpecialOffer>) null;
+    this.usedOffersList = null;
   }
 
   /// <summary>
@@ -340,9 +340,9 @@ public class Place
   public void ChangePriceFromOffer(Goods g, bool rise)
   {
     if (rise)
-      this.prices[(int) g, 0] = Mathf.FloorToInt((float) this.prices[(int) g, 0] * 2.2f);
+      this.prices[(int) g, 0] = Mathf.FloorToInt(this.prices[(int) g, 0] * 2.2f);
     else
-      this.prices[(int) g, 0] = Mathf.FloorToInt((float) this.prices[(int) g, 0] * 0.4f);
+      this.prices[(int) g, 0] = Mathf.FloorToInt(this.prices[(int) g, 0] * 0.4f);
   }
 
   private void SetAllPercentages()
@@ -369,7 +369,7 @@ public class Place
       min = TraderManager.Instance.GetMinPrice(g);
       max = TraderManager.Instance.GetMaxPrice(g);
     }
-    int percentage = Mathf.FloorToInt(100f * (float)(GetPrice(g) - min) / (float)(max - min));
+    int percentage = Mathf.FloorToInt(100f * (GetPrice(g) - min) / (max - min));
     SetPercentage(g, percentage);
   }
 
@@ -573,7 +573,7 @@ public class Place
       this.SetTrend(g, -1);
     }
     // Maps percentage back to price, e.g. 40% between 20 and 70 gives 40.
-    int price = min + Mathf.FloorToInt((float) percentage * (float) (max - min) / 100f);
+    int price = min + Mathf.FloorToInt((float) percentage * (max - min) / 100f);
     this.SetPrice(g, price);
     this.SetPercentage(g, percentage);
   }
@@ -621,10 +621,10 @@ public class Place
         return TraderManager.Instance.GetString(type == PlaceType.Mine ? "M_MineNothing" : "M_RuinNothing");
       case 1:
         TraderManager.Instance.AddDiamonds(diamonds);
-        return string.Format(TraderManager.Instance.GetString(type == PlaceType.Mine ? "M_MineFound1/X" : "M_RuinFound1/X"), (object)TraderManager.Instance.CurrentPlayer.AmountOfDiamonds);
+        return string.Format(TraderManager.Instance.GetString(type == PlaceType.Mine ? "M_MineFound1/X" : "M_RuinFound1/X"), TraderManager.Instance.CurrentPlayer.AmountOfDiamonds);
       default:
         TraderManager.Instance.AddDiamonds(diamonds);
-        return string.Format(TraderManager.Instance.GetString(type == PlaceType.Mine ? "M_MineFoundX/X" : "M_RuinFoundX/X"), (object)diamonds, (object)TraderManager.Instance.CurrentPlayer.AmountOfDiamonds);
+        return string.Format(TraderManager.Instance.GetString(type == PlaceType.Mine ? "M_MineFoundX/X" : "M_RuinFoundX/X"), diamonds, TraderManager.Instance.CurrentPlayer.AmountOfDiamonds);
     }
   }
 
@@ -673,7 +673,7 @@ public class Place
       if (this.connections[index].targetID == ID)
         return this.connections[index];
     }
-    return (Connection) null;
+    return null;
   }
 
   public int getDistanceTo(int targetID)
