@@ -293,13 +293,13 @@ public class Place
     {
       if (this.usedOffersList[index].up)
       {
-        this.prices[(int) this.usedOffersList[index].good, 0] = TraderGlobals.Instance.goods[(int) this.usedOffersList[index].good, 1];
-        this.prices[(int) this.usedOffersList[index].good, 1] = -1;
+        this.prices[(int) this.usedOffersList[index].good, (int) PricesArray.Price] = TraderGlobals.Instance.goods[(int) this.usedOffersList[index].good, (int) GoodsArr.MaxPrice];
+        this.prices[(int) this.usedOffersList[index].good, (int) PricesArray.Trend] = -1;
       }
       else
       {
-        this.prices[(int) this.usedOffersList[index].good, 0] = TraderGlobals.Instance.goods[(int) this.usedOffersList[index].good, 0];
-        this.prices[(int) this.usedOffersList[index].good, 1] = 1;
+        this.prices[(int) this.usedOffersList[index].good, (int) PricesArray.Price] = TraderGlobals.Instance.goods[(int) this.usedOffersList[index].good, (int) GoodsArr.MinPrice];
+        this.prices[(int) this.usedOffersList[index].good, (int) PricesArray.Trend] = 1;
       }
     }
     this.usedOffersList = null;
@@ -313,10 +313,10 @@ public class Place
     bw.Write(prices.GetLength(0));
     for (int i = 0; i < prices.GetLength(0); i++)
     {
-      bw.Write(prices[i, 3]);
-      bw.Write(prices[i, 2]);
-      bw.Write(prices[i, 0]);
-      bw.Write(prices[i, 1]);
+      bw.Write(prices[i, (int)PricesArray.Availability]);
+      bw.Write(prices[i, (int)PricesArray.Percentage]);
+      bw.Write(prices[i, (int)PricesArray.Price]);
+      bw.Write(prices[i, (int)PricesArray.Trend]);
     }
   }
 
@@ -326,10 +326,10 @@ public class Place
     int[,] prices = new int[l, 4];
     for (int i = 0; i < l; i++)
     {
-      prices[i, 3] = br.ReadInt32();
-      prices[i, 2] = br.ReadInt32();
-      prices[i, 0] = br.ReadInt32();
-      prices[i, 1] = br.ReadInt32();
+      prices[i, (int)PricesArray.Availability] = br.ReadInt32();
+      prices[i, (int)PricesArray.Percentage] = br.ReadInt32();
+      prices[i, (int)PricesArray.Price] = br.ReadInt32();
+      prices[i, (int)PricesArray.Trend] = br.ReadInt32();
     }
     return prices;
   }
@@ -340,9 +340,9 @@ public class Place
   public void ChangePriceFromOffer(Goods g, bool rise)
   {
     if (rise)
-      this.prices[(int) g, 0] = Mathf.FloorToInt(this.prices[(int) g, 0] * 2.2f);
+      this.prices[(int) g, (int) PricesArray.Price] = Mathf.FloorToInt(this.prices[(int) g, (int) PricesArray.Price] * 2.2f);
     else
-      this.prices[(int) g, 0] = Mathf.FloorToInt(this.prices[(int) g, 0] * 0.4f);
+      this.prices[(int) g, (int) PricesArray.Price] = Mathf.FloorToInt(this.prices[(int) g, (int) PricesArray.Price] * 0.4f);
   }
 
   private void SetAllPercentages()
@@ -375,7 +375,7 @@ public class Place
 
   private int GetAvailability(Goods g)
   {
-    return prices[(int)g, 3];
+    return prices[(int)g, (int)PricesArray.Availability];
   }
 
   public bool isGoodAvailable(Goods g, Player player)
@@ -488,22 +488,22 @@ public class Place
 
   public int GetPercentage(Goods g)
   {
-    return prices[(int)g, 2];
+    return prices[(int)g, (int)PricesArray.Percentage];
   }
 
   public int GetPrice(Goods g)
   {
-    return prices[(int)g, 0];
+    return prices[(int)g, (int)PricesArray.Price];
   }
 
   public int GetTrend(Goods g)
   {
-    return this.prices[(int) g, 1];
+    return this.prices[(int) g, (int) PricesArray.Trend];
   }
 
   private void SetTrend(Goods g, int trend)
   {
-    this.prices[(int) g, 1] = trend;
+    this.prices[(int) g, (int) PricesArray.Trend] = trend;
   }
 
   public int[,] GetPriceList()
@@ -631,18 +631,18 @@ public class Place
   //Getters
   private int GetPricePercentage(Goods g)
   {
-    return this.prices[(int) g, 2];
+    return this.prices[(int) g, (int) PricesArray.Percentage];
   }
 
   //Setters
   private void SetPercentage(Goods g, int perc)
   {
-    this.prices[(int) g, 2] = perc;
+    this.prices[(int) g, (int) PricesArray.Percentage] = perc;
   }
 
   private void SetPrice(Goods g, int price)
   {
-    this.prices[(int) g, 0] = price;
+    this.prices[(int) g, (int) PricesArray.Price] = price;
   }
 
   public void ChangeAllGoodsPrices(int currentDay)
