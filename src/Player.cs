@@ -34,7 +34,7 @@ public class Player
         maps = 0;
         level = 0;
         // The game starts with 2 of good index 10 in the bag.
-        bag[10, 0] = 2;
+        bag[(int)Goods.Diamonds, (int)Bag.Qty] = 2;
         lastSearch = -1;
         currentPlace = 2;
         jumps = 10;
@@ -197,12 +197,12 @@ public class Player
 
     public int GetQuantityOf(Goods g)
     {
-        return bag[(int)g, 0];
+        return bag[(int)g, (int)Bag.Qty];
     }
 
     public int GetAveragePriceOf(Goods g)
     {
-        return bag[(int)g, 2];
+        return bag[(int)g, (int)Bag.AvgPrice];
     }
 
     public int GetMaximumLoad()
@@ -212,7 +212,7 @@ public class Player
 
     public void ResetAveragePrice(Goods g)
     {
-        bag[(int)g, 2] = 0;
+        bag[(int)g, (int)Bag.AvgPrice] = 0;
     }
 
     /// <summary>
@@ -222,9 +222,9 @@ public class Player
     public void RemoveGoodsFromBag(Goods g, int qty)
     {
         if (GetQuantityOf(g) <= qty) {
-            bag[(int)g, 0] = 0;
+            bag[(int)g, (int)Bag.Qty] = 0;
         } else {
-            bag[(int)g, 0] -= qty;
+            bag[(int)g, (int)Bag.Qty] -= qty;
         }
     }
 
@@ -239,10 +239,10 @@ public class Player
         {
             return;
         }
-        int total = (bag[(int)g, 0] * bag[(int)g, 2]) + (price * qty);
-        bag[(int)g, 0] += qty;
-        bag[(int)g, 1] += qty * price;
-        bag[(int)g, 2] = total / bag[(int)g, 0];
+        int total = (bag[(int)g, (int)Bag.Qty] * bag[(int)g, (int)Bag.AvgPrice]) + (price * qty);
+        bag[(int)g, (int)Bag.Qty] += qty;
+        bag[(int)g, (int)Bag.PriceSum] += qty * price;
+        bag[(int)g, (int)Bag.AvgPrice] = total / bag[(int)g, (int)Bag.Qty];
     }
 
     public int LastSearch
@@ -319,7 +319,7 @@ public class Player
             int load = 0;
             for (int i = 0; i < bag.GetLength(0); i++)
             {
-                load += GetQuantityOf((Goods)i) * TraderGlobals.Instance.goods[i, 3];
+                load += GetQuantityOf((Goods)i) * TraderGlobals.Instance.goods[i, (int)GoodsArr.Weight];
             }
             return load;
         }
@@ -335,7 +335,7 @@ public class Player
 
     public bool CanTakeLoad(Goods g, int qty)
     {
-        return ((qty * TraderGlobals.Instance.goods[(int)g, 3]) + Load <= carts * TraderGlobals.Instance.ONE_CART_CAP);
+        return ((qty * TraderGlobals.Instance.goods[(int)g, (int)GoodsArr.Weight]) + Load <= carts * TraderGlobals.Instance.ONE_CART_CAP);
     }
 
     public int ValueOfCashAndBag
@@ -371,9 +371,9 @@ public class Player
         writer.Write(bag.GetLength(0));
         for (int i = 0; i < bag.GetLength(0); i++)
         {
-            writer.Write(bag[i, 0]);
-            writer.Write(bag[i, 1]);
-            writer.Write(bag[i, 2]);
+            writer.Write(bag[i, (int)Bag.Qty]);
+            writer.Write(bag[i, (int)Bag.PriceSum]);
+            writer.Write(bag[i, (int)Bag.AvgPrice]);
         }
         writer.Write(lastSearch);
         writer.Write(currentPlace);
@@ -398,9 +398,9 @@ public class Player
         int[,] bag = new int[11, 3];
         for (int i = 0; i < bagLength; i++)
         {
-            bag[i, 0] = reader.ReadInt32();
-            bag[i, 1] = reader.ReadInt32();
-            bag[i, 2] = reader.ReadInt32();
+            bag[i, (int)Bag.Qty] = reader.ReadInt32();
+            bag[i, (int)Bag.PriceSum] = reader.ReadInt32();
+            bag[i, (int)Bag.AvgPrice] = reader.ReadInt32();
         }
         int lastSearch = reader.ReadInt32();
         int currentPlace = reader.ReadInt32();
