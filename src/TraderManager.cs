@@ -104,22 +104,22 @@ public class TraderManager
     /// </summary>
     public int GetSellPrice(Goods g)
     {
-        return GetPrice(g) - TraderGlobals.Instance.goods[(int)g, 2];
+        return GetPrice(g) - TraderGlobals.Instance.goods[(int)g, (int)GoodsArr.Diff];
     }
 
     public int GetMinPrice(Goods g)
     {
-        return TraderGlobals.Instance.goods[(int)g, 0];
+        return TraderGlobals.Instance.goods[(int)g, (int)GoodsArr.MinPrice];
     }
 
     public int GetMaxPrice(Goods g)
     {
-        return TraderGlobals.Instance.goods[(int)g, 1];
+        return TraderGlobals.Instance.goods[(int)g, (int)GoodsArr.MaxPrice];
     }
 
     public int GetWeight(Goods g)
     {
-        return TraderGlobals.Instance.goods[(int)g, 3];
+        return TraderGlobals.Instance.goods[(int)g, (int)GoodsArr.Weight];
     }
 
     public string GetGoodName(Goods g)
