@@ -14,12 +14,12 @@ public class QuestManager {
     /// Quest IDs are row indices, which lets GetQuestById index the list directly. Links are
     /// resolved only after every quest exists, because a step may depend on a later row.
     /// </summary>
-    public void ImportQuests(int[,]array, string[,] texts)
+    public void ImportQuests(int[,]quests, string[,] texts)
     {
         questList = new List<Quest>();
-        for (int i = 0; i < array.GetLength(0); i++)
+        for (int i = 0; i < quests.GetLength(0); i++)
         {
-            questList.Add(new Quest(array[i, 0], (BuildingType)array[i, 1], texts[array[i, 2], 0],texts[array[i, 2], 1], array[i, 3], array[i, 4], array[i, 5], (QuestType)array[i, 6], i));
+            questList.Add(new Quest(quests[i, 0], (BuildingType)quests[i, 1], texts[quests[i, 2], 0],texts[quests[i, 2], 1], quests[i, 3], quests[i, 4], quests[i, 5], (QuestType)quests[i, 6], i));
         }
 
         for (int index = 0; index < questList.Count; index++)
