@@ -19,7 +19,7 @@ public class QuestManager {
         questList = new List<Quest>();
         for (int i = 0; i < quests.GetLength(0); i++)
         {
-            questList.Add(new Quest(quests[i, 0], (BuildingType)quests[i, 1], texts[quests[i, 2], 0],texts[quests[i, 2], 1], quests[i, 3], quests[i, 4], quests[i, 5], (QuestType)quests[i, 6], i));
+            questList.Add(new Quest(quests[i, (int)QuestArray.PlaceId], (BuildingType)quests[i, (int)QuestArray.BuildingType], texts[quests[i, (int)QuestArray.TextId], 0],texts[quests[i, (int)QuestArray.TextId], 1], quests[i, (int)QuestArray.ReqQuest], quests[i, (int)QuestArray.GoldRew], quests[i, (int)QuestArray.PersonId], (QuestType)quests[i, (int)QuestArray.Type], i));
         }
 
         for (int index = 0; index < questList.Count; index++)
