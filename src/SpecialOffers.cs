@@ -67,7 +67,7 @@ public class SpecialOffers {
         specialOffers = new List<SpecialOffer>();
         for (int i = 0; i < offers.GetLength(0); i++)
         {
-            specialOffers.Add(new SpecialOffer(offers[i, 0], (Goods)offers[i,1], offers[i, 2] == 1 ? true : false));
+            specialOffers.Add(new SpecialOffer(offers[i, (int)SpecialOfferArr.Town], (Goods)offers[i,(int)SpecialOfferArr.Good], offers[i, (int)SpecialOfferArr.UpDown] == 1 ? true : false));
         }
     }
 
