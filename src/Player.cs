@@ -112,13 +112,13 @@ public class Player
         OnCashChanged(cash, n);
         if (cash >= 150000)
         {
-            TraderManager.Instance.FinishAchievment(11);
+            TraderManager.Instance.FinishAchievment((int)AchievementID.BigGun);
         }
-        if (cash >= TraderGlobals.Instance.titleReq[10])
+        if (cash >= TraderGlobals.Instance.titleReq[(int)PlayerTitle.WIN])
         {
             if (day <= 1500)
             {
-                TraderManager.Instance.FinishAchievment(15);
+                TraderManager.Instance.FinishAchievment((int)AchievementID.QuickTrade);
             }
             TraderManager.Instance.EndGame();
         }
@@ -301,11 +301,11 @@ public class Player
         // Fires only on exactly 5 and 10, so each achievement triggers once as the counter rises.
         if (achDays == 5)
         {
-            TraderManager.Instance.FinishAchievment(8);
+            TraderManager.Instance.FinishAchievment((int)AchievementID.PlayFor5ConsecutiveDays);
         }
         else if (achDays == 10)
         {
-            TraderManager.Instance.FinishAchievment(9);
+            TraderManager.Instance.FinishAchievment((int)AchievementID.ExtraPersistence);
         }
     }
 
