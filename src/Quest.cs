@@ -286,11 +286,11 @@ public class Quest {
             if (ID == 93)
             {
                 
-                TraderManager.Instance.FinishAchievment(0);
+                TraderManager.Instance.FinishAchievment((int)AchievementID.Pious);
             }
             else if (ID == 87)
             {
-                TraderManager.Instance.FinishAchievment(14);
+                TraderManager.Instance.FinishAchievment((int)AchievementID.EnlightenedMind);
             }
             TraderManager.Instance.CheckQuestCountAchievment();
         }
