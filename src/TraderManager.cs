@@ -708,7 +708,7 @@ public class TraderManager
 
     public int GetWinCashAmount()
     {
-        return TraderGlobals.Instance.titleReq[10];
+        return TraderGlobals.Instance.titleReq[(int)PlayerTitle.WIN];
     }
 
     /// <summary>
