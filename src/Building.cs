@@ -22,7 +22,7 @@ public class Building
     if (this.curQuest != null || this.count == 2)
       return;
     List<Quest> questList;
-    int num = TraderManager.Instance.ActiveQuestsCount;
+    int activeQuests = TraderManager.Instance.ActiveQuestsCount;
     if (this is MarketPSM)
       questList = TraderManager.Instance.GetQuestsByParams(BuildingType.Market, TraderManager.Instance.CurrentPlaceId);
     else if (this is Exchange)
@@ -40,7 +40,7 @@ public class Building
       }
     }
     // Optional quests are offered only while fewer than three are active, each with a 40% chance.
-    if (num < 3)
+    if (activeQuests < 3)
     {
       for (int index1 = 0; index1 < questList.Count; ++index1)
       {
