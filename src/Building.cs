@@ -49,7 +49,7 @@ public class Building
           this.count = 2;
           this.curQuest = questList[index1];
           // Reward grows 50% per extra cart, e.g. 100 gold with 3 carts gives 200.
-          int reward = (int) ((float) this.curQuest.GoldReward * (1f + 0.5f * (float) (TraderManager.Instance.CurrentPlayer.Carts - 1)));
+          int reward = (int) (this.curQuest.GoldReward * (1f + 0.5f * (TraderManager.Instance.CurrentPlayer.Carts - 1)));
           this.curQuest.UpdateReward(reward);
           // The next end quest in the list gets the same scaled reward.
           for (int index2 = index1 + 1; index2 < questList.Count; ++index2)
@@ -65,17 +65,17 @@ public class Building
       }
     }
     this.count = 2;
-    this.curQuest = (Quest) null;
+    this.curQuest = null;
   }
 
   public void OnQuestAccepted()
   {
-    this.curQuest = (Quest) null;
+    this.curQuest = null;
   }
 
   public void Clear()
   {
-    this.curQuest = (Quest) null;
+    this.curQuest = null;
     this.count = 0;
   }
 }
