@@ -82,7 +82,7 @@ public class BeerMan
         this.dialog = TraderManager.Instance.GetString(TraderGlobals.Instance.tavernInfo[this.dialogId]);
         break;
       case BeerManOffer.Map:
-        this.dialog = string.Format(TraderManager.Instance.GetString(TraderGlobals.Instance.tavernMap[this.dialogId]), (object) this.mapCost);
+        this.dialog = string.Format(TraderManager.Instance.GetString(TraderGlobals.Instance.tavernMap[this.dialogId]), this.mapCost);
         break;
       case BeerManOffer.SpecialOffer:
         this.dialog = TraderManager.Instance.GetString(TraderGlobals.Instance.tavernEco[this.dialogId]);
