@@ -25,30 +25,30 @@ public class Bar : Building
   /// Rerolls one patron, then rerolls image, name and dialog until each differs from both other
   /// patrons. Indices above 2 are ignored.
   /// </summary>
-  public void SetBeerMan(int num)
+  public void SetBeerMan(int beerMan)
   {
-    if (num > 2)
+    if (beerMan > 2)
       return;
-    this.beerMans[num].SetData();
-    switch (num)
+    this.beerMans[beerMan].SetData();
+    switch (beerMan)
     {
       case 0:
-        while (this.beerMans[num].imageId == this.beerMans[1].imageId || this.beerMans[num].imageId == this.beerMans[2].imageId)
-          this.beerMans[num].RandomizeImage();
-        while (this.beerMans[num].nameId == this.beerMans[1].nameId || this.beerMans[num].nameId == this.beerMans[2].nameId)
-          this.beerMans[num].RandomizeName();
+        while (this.beerMans[beerMan].imageId == this.beerMans[1].imageId || this.beerMans[beerMan].imageId == this.beerMans[2].imageId)
+          this.beerMans[beerMan].RandomizeImage();
+        while (this.beerMans[beerMan].nameId == this.beerMans[1].nameId || this.beerMans[beerMan].nameId == this.beerMans[2].nameId)
+          this.beerMans[beerMan].RandomizeName();
         // Rerolling stays within the range of the patron's offer type; a patron with any other
         // offer type would never change here.
-        while (this.beerMans[num].dialogId == this.beerMans[1].dialogId || this.beerMans[num].dialogId == this.beerMans[2].dialogId)
+        while (this.beerMans[beerMan].dialogId == this.beerMans[1].dialogId || this.beerMans[beerMan].dialogId == this.beerMans[2].dialogId)
         {
-          switch (this.beerMans[num].offerType)
+          switch (this.beerMans[beerMan].offerType)
           {
             case BeerManOffer.Map:
-              this.beerMans[num].RandomizeDialogMap();
+              this.beerMans[beerMan].RandomizeDialogMap();
               continue;
             case BeerManOffer.Info:
             case BeerManOffer.SpecialOffer:
-              this.beerMans[num].RandomizeDialogInfoOffer();
+              this.beerMans[beerMan].RandomizeDialogInfoOffer();
               continue;
             default:
               continue;
@@ -56,20 +56,20 @@ public class Bar : Building
         }
         break;
       case 1:
-        while (this.beerMans[num].imageId == this.beerMans[0].imageId || this.beerMans[num].imageId == this.beerMans[2].imageId)
-          this.beerMans[num].RandomizeImage();
-        while (this.beerMans[num].nameId == this.beerMans[0].nameId || this.beerMans[num].nameId == this.beerMans[2].nameId)
-          this.beerMans[num].RandomizeName();
-        while (this.beerMans[num].dialogId == this.beerMans[0].dialogId || this.beerMans[num].dialogId == this.beerMans[2].dialogId)
+        while (this.beerMans[beerMan].imageId == this.beerMans[0].imageId || this.beerMans[beerMan].imageId == this.beerMans[2].imageId)
+          this.beerMans[beerMan].RandomizeImage();
+        while (this.beerMans[beerMan].nameId == this.beerMans[0].nameId || this.beerMans[beerMan].nameId == this.beerMans[2].nameId)
+          this.beerMans[beerMan].RandomizeName();
+        while (this.beerMans[beerMan].dialogId == this.beerMans[0].dialogId || this.beerMans[beerMan].dialogId == this.beerMans[2].dialogId)
         {
-          switch (this.beerMans[num].offerType)
+          switch (this.beerMans[beerMan].offerType)
           {
             case BeerManOffer.Map:
-              this.beerMans[num].RandomizeDialogMap();
+              this.beerMans[beerMan].RandomizeDialogMap();
               continue;
             case BeerManOffer.Info:
             case BeerManOffer.SpecialOffer:
-              this.beerMans[num].RandomizeDialogInfoOffer();
+              this.beerMans[beerMan].RandomizeDialogInfoOffer();
               continue;
             default:
               continue;
@@ -77,20 +77,20 @@ public class Bar : Building
         }
         break;
       case 2:
-        while (this.beerMans[num].imageId == this.beerMans[0].imageId || this.beerMans[num].imageId == this.beerMans[1].imageId)
-          this.beerMans[num].RandomizeImage();
-        while (this.beerMans[num].nameId == this.beerMans[0].nameId || this.beerMans[num].nameId == this.beerMans[1].nameId)
-          this.beerMans[num].RandomizeName();
-        while (this.beerMans[num].dialogId == this.beerMans[0].dialogId || this.beerMans[num].dialogId == this.beerMans[1].dialogId)
+        while (this.beerMans[beerMan].imageId == this.beerMans[0].imageId || this.beerMans[beerMan].imageId == this.beerMans[1].imageId)
+          this.beerMans[beerMan].RandomizeImage();
+        while (this.beerMans[beerMan].nameId == this.beerMans[0].nameId || this.beerMans[beerMan].nameId == this.beerMans[1].nameId)
+          this.beerMans[beerMan].RandomizeName();
+        while (this.beerMans[beerMan].dialogId == this.beerMans[0].dialogId || this.beerMans[beerMan].dialogId == this.beerMans[1].dialogId)
         {
-          switch (this.beerMans[num].offerType)
+          switch (this.beerMans[beerMan].offerType)
           {
             case BeerManOffer.Map:
-              this.beerMans[num].RandomizeDialogMap();
+              this.beerMans[beerMan].RandomizeDialogMap();
               continue;
             case BeerManOffer.Info:
             case BeerManOffer.SpecialOffer:
-              this.beerMans[num].RandomizeDialogInfoOffer();
+              this.beerMans[beerMan].RandomizeDialogInfoOffer();
               continue;
             default:
               continue;
@@ -98,7 +98,7 @@ public class Bar : Building
         }
         break;
     }
-    this.beerMans[num].SetValues();
+    this.beerMans[beerMan].SetValues();
   }
 
   /// <summary>
