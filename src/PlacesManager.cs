@@ -69,7 +69,7 @@ public class PlacesManager
         return visitedMines.Count;
     }
 
-    public void AddvisitedMine(int id)
+    public void AddVisitedMine(int id)
     {
         if (!visitedMines.Contains(id))
         {

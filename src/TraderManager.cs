@@ -471,7 +471,7 @@ public class TraderManager
         }
         if (place.isMineOrRuins)
         {
-            placesManager.AddvisitedMine(placeId);
+            placesManager.AddVisitedMine(placeId);
         }
         place.OnEnter();
         place.RisePrices(specialOffers.GetActiveOffersForPlace(place));
