@@ -352,7 +352,7 @@ public class Player
         {
             int result = 0;
             // Only the first 10 goods are counted, so good index 10 adds no value.
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < (int)Goods.Diamonds; i++)
             {
                 result += GetAveragePriceOf((Goods)i) * GetQuantityOf((Goods)i);
             }
