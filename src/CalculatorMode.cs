@@ -5,9 +5,3 @@ public enum CalculatorMode {
     Sell,
     Buy
 }
-
-public enum CalculatorText {
-    Amount,
-    Weight,
-    Price
-}

@@ -1,0 +1,5 @@
+public enum CalculatorText {
+    Amount,
+    Weight,
+    Price
+}
