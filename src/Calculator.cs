@@ -110,9 +110,9 @@ public class Calculator : MonoBehaviour, IDialog
 	/// </summary>
 	public void GUIUpdate()
 	{
-		texts[0].Text = amountStr;
-        texts[2].Text = totalPrice.ToString();
-		texts[1].Text = string.Format(Localization.current["M_XKg"], totalWeight);
+		texts[(int)CalculatorText.Amount].Text = amountStr;
+        texts[(int)CalculatorText.Price].Text = totalPrice.ToString();
+		texts[(int)CalculatorText.Weight].Text = string.Format(Localization.current["M_XKg"], totalWeight);
 	}
 	
 	/// <summary>
