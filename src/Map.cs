@@ -324,7 +324,7 @@ public class Map : MonoBehaviour, IButton, IDialog {
 		if(showMapTutorial && !TraderManager.Instance.IsTutorialFinished(Tutorials.Map)) {
 			TraderManager.Instance.SetTutorialFinished(Tutorials.Map);
 			TutorialPopup popup = traderGameCtrl.GetDialog<TutorialPopup>((int)GameDialogs.TutorialPopup);
-			popup.Setup(0, Tutorials.Map);
+			popup.Setup((int)GameDialogs.Map, Tutorials.Map);
 			traderGameCtrl.SetDialog((int)GameDialogs.TutorialPopup);
 
 			// Buttons stay off while the tutorial popup is shown.
