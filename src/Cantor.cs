@@ -70,7 +70,7 @@ public class Cantor : MonoBehaviour, IDialog
 
 			// The tutorial is marked finished before it is shown, so it appears only once.
 			TraderManager.Instance.SetTutorialFinished(Tutorials.CantorStart);
-			ctrl.GetDialog<TutorialPopup>(GameDialogs.TutorialPopup).Setup(3, Tutorials.Cantor);
+			ctrl.GetDialog<TutorialPopup>(GameDialogs.TutorialPopup).Setup((int)GameDialogs.Cantor, Tutorials.Cantor);
 			ctrl.SetDialog((int)GameDialogs.TutorialPopup);
 			return;
 		}
