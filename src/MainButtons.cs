@@ -49,29 +49,29 @@ public class MainButtons : MonoBehaviour, IDialog {
 		platformButtons[3].SetActive(Platform.Current.IsPlatform(GamePlatform.Standalone));
 
 		// Set LanguageID
-		int i0 = (int)ButtonFrame.Lang_GB;
+		int flagFrame = (int)ButtonFrame.Lang_GB;
 		switch(Platform.LanguageID) {
 		case (int)GameLang.GB:
-			i0 = (int)ButtonFrame.Flag_GB;
+			flagFrame = (int)ButtonFrame.Flag_GB;
 			break;
 		case (int)GameLang.RU:
-			i0 = (int)ButtonFrame.Flag_GB;
+			flagFrame = (int)ButtonFrame.Flag_GB;
 			break;
 		case (int)GameLang.ES:
-			i0 = (int)ButtonFrame.Flag_ES;
+			flagFrame = (int)ButtonFrame.Flag_ES;
 			break;
 		case (int)GameLang.FR:
-			i0 = (int)ButtonFrame.Flag_FR;
+			flagFrame = (int)ButtonFrame.Flag_FR;
 			break;
 		case (int)GameLang.DE:
-			i0 = (int)ButtonFrame.Flag_DE;
+			flagFrame = (int)ButtonFrame.Flag_DE;
 			break;
 		case (int)GameLang.PL:
-			i0 = (int)ButtonFrame.Flag_PL;
+			flagFrame = (int)ButtonFrame.Flag_PL;
 			break;
 		}
 		Sprite sprLang = Buttons[5].bkg.GetComponent<Sprite>();
-		sprLang.ChangeFrame2(i0);
+		sprLang.ChangeFrame2(flagFrame);
 
 		if (!Platform.HasSaveGame(0))
 		{
