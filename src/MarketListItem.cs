@@ -145,15 +145,15 @@ public class MarketListItem: MonoBehaviour, IButton
         {
             if (market.scroller.IsActive)
             {
-                float sign = startDrag - position.y;
+                float dragDistance = startDrag - position.y;
                 // Inertia smooths the per-frame change in drag distance; StopDragging turns it
                 // into the fling velocity.
-                inertia = Mathf.Lerp(inertia, sign - lastDelta, Time.deltaTime * 30f);
-                lastDelta = sign;
+                inertia = Mathf.Lerp(inertia, dragDistance - lastDelta, Time.deltaTime * 30f);
+                lastDelta = dragDistance;
 
                 // The scroller eases toward the finger instead of jumping, at a rate based on
                 // frame time.
-                market.scroller.CurrentY = Mathf.Lerp(market.scroller.CurrentY, startY - sign, Time.deltaTime * 15f);
+                market.scroller.CurrentY = Mathf.Lerp(market.scroller.CurrentY, startY - dragDistance, Time.deltaTime * 15f);
             }
         }
     }
