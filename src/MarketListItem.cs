@@ -22,7 +22,7 @@ public class MarketListItem: MonoBehaviour, IButton
     protected Color evenColor;
     protected Color selColor;
 
-    bool isAvaiable;
+    bool isAvailable;
 
     bool isDragging;
     bool startDragging;
@@ -81,7 +81,7 @@ public class MarketListItem: MonoBehaviour, IButton
 
     public void SetAvaiable(bool state)
     {
-        isAvaiable = state;
+        isAvailable = state;
     }
 
     public void Select()
@@ -99,7 +99,7 @@ public class MarketListItem: MonoBehaviour, IButton
 
     public void OnFocusOn(ButtonBase button)
     {
-        if (isAvaiable)
+        if (isAvailable)
         {
             market.SelectItem(id, true);
         }
@@ -107,7 +107,7 @@ public class MarketListItem: MonoBehaviour, IButton
 
     public void OnFocusOff(ButtonBase button)
     {
-        if (isAvaiable)
+        if (isAvailable)
         {
             market.SelectItem(id, false);
         }
@@ -122,7 +122,7 @@ public class MarketListItem: MonoBehaviour, IButton
     {
         // A release only counts as a click when no drag started; after a drag it only ends the
         // scroll.
-        if ( isAvaiable && !isDragging)
+        if ( isAvailable && !isDragging)
         {
             market.ClickItem(id);
 
