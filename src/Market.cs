@@ -155,7 +155,7 @@ public class Market: MonoBehaviour, IDialog
         // Only rows backed by the price list were made available, so only those need clearing.
         for (int i = 0; i < priceList.Count; i++)
         {
-            items[i].SetAvaiable(false);
+            items[i].SetAvailable(false);
         }
     }
 
@@ -182,7 +182,7 @@ public class Market: MonoBehaviour, IDialog
             {
                 items[i].texts[1].Text = priceList[i].price.ToString();
                 items[i].texts[2].Text = priceList[i].sellPrice.ToString();
-                items[i].SetAvaiable(true);
+                items[i].SetAvailable(true);
             }
             else
             {
@@ -192,12 +192,12 @@ public class Market: MonoBehaviour, IDialog
                 if (TraderManager.Instance.isGoodAvailablePL((Goods)i))
                 {
                     items[i].texts[2].Text = priceList[i].sellPrice.ToString();
-                    items[i].SetAvaiable(true);
+                    items[i].SetAvailable(true);
                 }
                 else
                 {
                     items[i].texts[2].Text = Localization.current["M_N/A"];
-                    items[i].SetAvaiable(false);
+                    items[i].SetAvailable(false);
                 }
             }
 

@@ -79,7 +79,7 @@ public class MarketListItem: MonoBehaviour, IButton
         lines = miscellaneousLines.ToArray();
     }
 
-    public void SetAvaiable(bool state)
+    public void SetAvailable(bool state)
     {
         isAvailable = state;
     }
