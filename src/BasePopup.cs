@@ -223,29 +223,29 @@ public class BasePopup : MonoBehaviour, IDialog
 	/// Blends from the rolled-up layout at 0 to the fully open layout at 1 by moving both edges and
 	/// stretching the middle.
 	/// </summary>
-	private void UpdatePosition(float delta)
+	private void UpdatePosition(float progress)
 	{
 		// Edit left edge transform
 		var ledge = backgrounds[1].transform.localPosition;
-		ledge.x = Mathf.Lerp(smallLX, startLX, delta);
+		ledge.x = Mathf.Lerp(smallLX, startLX, progress);
 		backgrounds[1].transform.localPosition = ledge;
 
 		// Edit right edge transform
 		var redge = backgrounds[2].transform.localPosition;
-		redge.x = Mathf.Lerp(smallRX, startRX, delta);
+		redge.x = Mathf.Lerp(smallRX, startRX, progress);
 		backgrounds[2].transform.localPosition = redge;
 
 		// Edit background stretch
 		var bkgstr = backgrounds[0].transform.localScale;
-		bkgstr.x = Mathf.Lerp(smallScale, startScale, delta);
+		bkgstr.x = Mathf.Lerp(smallScale, startScale, progress);
 		backgrounds[0].transform.localScale = bkgstr;
 
 		// Edit uvs
 		var uvs = bkgMesh.uv;
 		// The UVs are stretched along with the scale so the texture keeps its density instead of
 		// smearing. At 10 the open background tiles ten times.
-		uvs[1].x = Mathf.Lerp(smallUvs, 10, delta);
-		uvs[2].x = Mathf.Lerp(smallUvs, 10, delta);
+		uvs[1].x = Mathf.Lerp(smallUvs, 10, progress);
+		uvs[2].x = Mathf.Lerp(smallUvs, 10, progress);
 		bkgMesh.uv = uvs;
 		bkgMesh.RecalculateBounds();
 		bkgMesh.RecalculateNormals();
