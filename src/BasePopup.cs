@@ -302,12 +302,12 @@ public class BasePopup : MonoBehaviour, IDialog
 		// Both widths are measured in whole pixels. The ratio of closed to open width gives the
 		// starting scale and UV stretch. For example, 60 px against 600 px gives 0.1 of each.
 		float smallLeft = Mathf.CeilToInt((lp.x + 0.5f) * Game.screenRect.width) + 1;
-		float sx = Mathf.CeilToInt((rp.x + 0.5f) * Game.screenRect.width) - smallLeft;
+		float smallWidth = Mathf.CeilToInt((rp.x + 0.5f) * Game.screenRect.width) - smallLeft;
 		float fullLeft = Mathf.CeilToInt((lpos.x + 0.5f) * Game.screenRect.width) + 1;
 		float fullWidth = Mathf.CeilToInt((rpos.x + 0.5f) * Game.screenRect.width) - fullLeft;
 
-		smallScale = startScale * (sx / fullWidth);
-		smallUvs = 10 * (sx / fullWidth);
+		smallScale = startScale * (smallWidth / fullWidth);
+		smallUvs = 10 * (smallWidth / fullWidth);
 		elapsedShow = 0.0f;
 		showing = true;
 	}
