@@ -365,10 +365,10 @@ public class Map : MonoBehaviour, IButton, IDialog {
 		for(int i = 0; i < activeBtns.Count; i++) {
 			// Current-town buttons are matched by GameObject name, which Button_Destination also
 			// parses as the town id.
-			bool hlr = state && ctid != activeBtns[i].gameObject.name;
-			activeBtns[i].objs[0].renderer.enabled = hlr;
+			bool highlight = state && ctid != activeBtns[i].gameObject.name;
+			activeBtns[i].objs[0].renderer.enabled = highlight;
 			activeBtns[i].SetEnable(state);
-			if(hlr) {
+			if(highlight) {
 				activeBtns[i].objs[0].animation.Rewind();
 				activeBtns[i].objs[0].animation.Play();
 				activeBtns[i].objs[0].animation.Sample();
