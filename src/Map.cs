@@ -309,10 +309,10 @@ public class Map : MonoBehaviour, IButton, IDialog {
 		if(nextShowSmooth) {
 			// The scroll is placed at the target at once; Update then has no distance to ease
 			// over.
-			Vector3 sampos = scroll.transform.localPosition;
-			sampos.x = Mathf.Clamp(currentPos.x, minBkgPos.x, maxBkgPos.x);
-			sampos.y = Mathf.Clamp(currentPos.y, minBkgPos.y, maxBkgPos.y);
-			scroll.transform.localPosition = sampos;
+			Vector3 scrollPos = scroll.transform.localPosition;
+			scrollPos.x = Mathf.Clamp(currentPos.x, minBkgPos.x, maxBkgPos.x);
+			scrollPos.y = Mathf.Clamp(currentPos.y, minBkgPos.y, maxBkgPos.y);
+			scroll.transform.localPosition = scrollPos;
 		}
 		
 		nextShowSmooth = false;
