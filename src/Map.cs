@@ -138,7 +138,7 @@ public class Map : MonoBehaviour, IButton, IDialog {
 		Bounds bkgSize = bkg.GetComponent<MeshFilter>().sharedMesh.bounds;
 				
 		Vector3 lowestBackgroundPoint = scroll.transform.InverseTransformPoint(bkgSize.min);
-		Vector3 highestBacgroundPoint = scroll.transform.InverseTransformPoint(bkgSize.max);
+		Vector3 highestBackgroundPoint = scroll.transform.InverseTransformPoint(bkgSize.max);
 		
 		// Half the visible width in world units for an orthographic camera, e.g. size 5 at aspect
 		// 1.5 gives 7.5.
