@@ -142,11 +142,11 @@ public class Map : MonoBehaviour, IButton, IDialog {
 		
 		// Half the visible width in world units for an orthographic camera, e.g. size 5 at aspect
 		// 1.5 gives 7.5.
-		float diff = cam.aspect * cam.orthographicSize; 
+		float halfWidth = cam.aspect * cam.orthographicSize; 
 		
 		// The map can move only into negative offsets, with 0.1 kept as a margin on every edge.
 		maxBkgPos = new Vector2(-0.1f, -0.1f);
-		minBkgPos = new Vector2(-bkgSize.size.x + diff - this.transform.localPosition.x + 0.1f, -bkgSize.size.y 
+		minBkgPos = new Vector2(-bkgSize.size.x + halfWidth - this.transform.localPosition.x + 0.1f, -bkgSize.size.y 
 													+ cam.orthographicSize - this.transform.localPosition.y + 0.1f);
 		
 		currentPos = new Vector2(0f, 0f);
