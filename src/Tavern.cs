@@ -27,10 +27,10 @@ public class Tavern : MonoBehaviour, IDialog
 	
 	public void Activate ()
 	{
-		bool cond = ( ctrl.LastDialog == (int)GameDialogs.Town );
+		bool fromTown = ( ctrl.LastDialog == (int)GameDialogs.Town );
 		// Marks both TavernStart and Tavern done before showing the popup, so returning to the
 		// tavern never raises this tutorial again.
-		if (cond && ! TraderManager.Instance.IsTutorialFinished(Tutorials.TavernStart)) {
+		if (fromTown && ! TraderManager.Instance.IsTutorialFinished(Tutorials.TavernStart)) {
 			HideButtons();
 			TraderManager.Instance.SetTutorialFinished(Tutorials.TavernStart | Tutorials.Tavern);
 			ctrl.GetDialog<TutorialPopup>((int)GameDialogs.TutorialPopup).Setup((int)GameDialogs.Tavern, Tutorials.Tavern);
