@@ -13,7 +13,7 @@ public class TravelPopup : BasePopup
 	protected TraderGame traderCtrl;
 	
 	protected int targetTownId;
-	protected bool travelSuccessfull;
+	protected bool travelSuccessful;
 	protected bool travelCloseOnly;
 	protected SFX travelSFX;
 	
@@ -70,14 +70,14 @@ public class TravelPopup : BasePopup
 			texts[2].Text = TraderManager.Instance.GetTravelCostString(targetTownId);
 			parts[0].SetActiveRecursively(false);
 			parts[1].SetActiveRecursively(true);
-			travelSuccessfull = true;
+			travelSuccessful = true;
 		} else {
 			parts[0].SetActiveRecursively(false);
 			parts[1].SetActiveRecursively(false);
 			parts[2].SetActiveRecursively(true);
 			texts[3].Text = TraderManager.Instance.TravelTo(targetTownId).text;
 			eventPic.gameObject.SetActive(false);
-			travelSuccessfull = false;
+			travelSuccessful = false;
 		}
 	}
 	
