@@ -37,9 +37,9 @@ public class Calculator : MonoBehaviour, IDialog
 	protected Goods productId;
 
 	/// <summary>
-	/// The max buy.
+	/// The max amount.
 	/// </summary>
-	protected int maxBuy;
+	protected int maxAmount;
 
 
 	/// <summary>
@@ -88,12 +88,12 @@ public class Calculator : MonoBehaviour, IDialog
 		// side. Weight is the same for both.
 		if (mode == CalculatorMode.Buy)
 		{
-			maxBuy = TraderManager.Instance.GetMaxBuy(productId);
+			maxAmount = TraderManager.Instance.GetMaxBuy(productId);
 			price = TraderManager.Instance.GetPrice(productId);
 		}
 		else
 		{
-			maxBuy = TraderManager.Instance.GetMaxSell(productId);
+			maxAmount = TraderManager.Instance.GetMaxSell(productId);
 			price = TraderManager.Instance.GetSellPrice(productId);
 		}
 		weight = TraderManager.Instance.GetWeight(productId);
@@ -212,10 +212,10 @@ public class Calculator : MonoBehaviour, IDialog
 	/// <param name="am">The amount to put the string in.</param>
 	public void UpdateAmount(int am)
 	{
-		// Typed or added amounts over the limit snap to maxBuy, and minus never goes below 0. With
-		// maxBuy 12, typing 1 then 5 gives 12.
-		if (am > maxBuy)
-			am = maxBuy;
+		// Typed or added amounts over the limit snap to maxAmount, and minus never goes below 0. With
+		// maxAmount 12, typing 1 then 5 gives 12.
+		if (am > maxAmount)
+			am = maxAmount;
 		else if (am < 0)
 			am = 0;
 		amount = am;
@@ -260,7 +260,7 @@ public class Calculator : MonoBehaviour, IDialog
 	/// <param name="source">The Button object.</param>
 	public void Button_Max(Button source)
 	{
-		UpdateAmount(maxBuy);
+		UpdateAmount(maxAmount);
 	}
 
 	/// <summary>
