@@ -143,7 +143,7 @@ public class Market: MonoBehaviour, IDialog
             {
                 // Both flags are marked finished before the popup opens, so it appears only once.
                 TraderManager.Instance.SetTutorialFinished(Tutorials.MarketStart | Tutorials.Market);
-                ctrl.GetDialog<TutorialPopup>((int)GameDialogs.TutorialPopup).Setup(4, Tutorials.Market);
+                ctrl.GetDialog<TutorialPopup>((int)GameDialogs.TutorialPopup).Setup((int)GameDialogs.Market, Tutorials.Market);
                 ctrl.SetDialog((int)GameDialogs.TutorialPopup);
             }
         }
